@@ -1,9 +1,4 @@
 using System.Windows.Forms;
-using viNet = visiHelpersBase.visiHelpers;
-using C1 = C1.Win.C1FlexGrid;
-using viSvc = visiHelpersVisio.Services;
-using qpNet = Jalteren.QuotePix.QuotePixLib;
-using Microsoft.Vbe.Interop;
 
 namespace Jalteren.QuotePix
 {

@@ -13,6 +13,7 @@ using Jalteren.VisiHelpers.MSVisio;
 // Microsoft Office interop libraries.
 using Visio = Microsoft.Office.Interop.Visio;
 using Office = Microsoft.Office.Core;
+using CommandBars = Jalteren.VisiHelpers.MSVisio.CommandBars;
 
 namespace Jalteren.QuotePix
 {

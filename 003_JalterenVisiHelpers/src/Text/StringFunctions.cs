@@ -35,7 +35,7 @@ namespace Jalteren.VisiHelpers.Text
             {
                 // Any character outside A to Z throws ArgumentException.
                 if (largest[i] < 'A' || largest[i] > 'Z')
-                    throw new ArgumentException(b.yNOD8qdg3("TgBvAHQAIABhACAAdgBhAGwAaQBkACAAcgBlAHYAaQBzAGkAbwBuACAAcwB0AHIAaQBuAGcALgA="), largest);
+                    throw new ArgumentException(TextHelpers.DecodeBase64Unicode("TgBvAHQAIABhACAAdgBhAGwAaQBkACAAcgBlAHYAaQBzAGkAbwBuACAAcwB0AHIAaQBuAGcALgA="), largest);
                 largestSum += largest[i];
             }
 
@@ -46,7 +46,7 @@ namespace Jalteren.VisiHelpers.Text
                 for (int j = 0; j < current.Length; j++)
                 {
                     if (current[j] < 'A' || current[j] > 'Z')
-                        throw new ArgumentException(b.yNOD8qdg3("TgBvAHQAIABhACAAdgBhAGwAaQBkACAAcgBlAHYAaQBzAGkAbwBuACAAcwB0AHIAaQBuAGcALgA="), current);
+                        throw new ArgumentException(TextHelpers.DecodeBase64Unicode("TgBvAHQAIABhACAAdgBhAGwAaQBkACAAcgBlAHYAaQBzAGkAbwBuACAAcwB0AHIAaQBuAGcALgA="), current);
                     currentSum += current[j];
                 }
 
@@ -132,7 +132,7 @@ namespace Jalteren.VisiHelpers.Text
         {
             // Null entries inside vals are appended as nothing; only a null array throws.
             if (vals == null)
-                throw new ArgumentNullException(b.yNOD8qdg3("dgBhAGwAcwA="));
+                throw new ArgumentNullException(TextHelpers.DecodeBase64Unicode("dgBhAGwAcwA="));
 
             System.Text.StringBuilder builder = new System.Text.StringBuilder(vals.Length);
             foreach (string val in vals)

@@ -16,7 +16,7 @@ namespace Jalteren.VisiHelpers.Text
         public static string UniqueName(string suggestedName, List<string> existingNames)
         {
             if (existingNames == null)
-                throw new ArgumentNullException(b.yNOD8qdg3("ZQB4AGkAcwB0AGkAbgBnAE4AYQBtAGUAcwA="));
+                throw new ArgumentNullException(TextHelpers.DecodeBase64Unicode("ZQB4AGkAcwB0AGkAbgBnAE4AYQBtAGUAcwA="));
 
             string tmpName = suggestedName;
             int index = 0;

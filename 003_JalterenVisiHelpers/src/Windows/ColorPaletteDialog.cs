@@ -43,18 +43,18 @@ namespace Jalteren.VisiHelpers.Windows
 
 		///Array of the color names
 		private string[] colorNames = new string[] {
-					b.yNOD8qdg3("QgBsAGEAYwBrAA=="), b.yNOD8qdg3("QgByAG8AdwBuAA=="), b.yNOD8qdg3("TwBsAGkAdgBlACAARwByAGUAZQBuAA=="),
-		b.yNOD8qdg3("RABhAHIAawAgAEcAcgBlAGUAbgA="), b.yNOD8qdg3("RABhAHIAawAgAFQAZQBhAGwA"), b.yNOD8qdg3("RABhAHIAawAgAEIAbAB1AGUA"),
-		b.yNOD8qdg3("SQBuAGQAaQBnAG8A"), b.yNOD8qdg3("RwByAGEAeQAtADgAMAAlAA=="), b.yNOD8qdg3("RABhAHIAawAgAFIAZQBkAA=="),
-		b.yNOD8qdg3("TwByAGEAbgBnAGUA"), b.yNOD8qdg3("RABhAHIAawAgAFkAZQBsAGwAbwB3AA=="), b.yNOD8qdg3("RwByAGUAZQBuAA=="),
-		b.yNOD8qdg3("VABlAGEAbAA="), b.yNOD8qdg3("QgBsAHUAZQA="), b.yNOD8qdg3("QgBsAHUAZQAtAEcAcgBhAHkA"), b.yNOD8qdg3("RwByAGEAeQAtADUAMAAlAA=="),
-		b.yNOD8qdg3("UgBlAGQA"), b.yNOD8qdg3("TABpAGcAaAB0ACAATwByAGEAbgBnAGUA"), b.yNOD8qdg3("TABpAG0AZQA="), b.yNOD8qdg3("UwBlAGEAIABHAHIAZQBlAG4A"),
-		b.yNOD8qdg3("QQBxAHUAYQA="), b.yNOD8qdg3("TABpAGcAaAB0ACAAQgBsAHUAZQA="), b.yNOD8qdg3("VgBpAG8AbABlAHQA"), b.yNOD8qdg3("RwByAGEAeQAtADQAMAAlAA=="),
-		b.yNOD8qdg3("UABpAG4AawA="), b.yNOD8qdg3("RwBvAGwAZAA="), b.yNOD8qdg3("WQBlAGwAbABvAHcA"), b.yNOD8qdg3("QgByAGkAZwBoAHQAIABHAHIAZQBlAG4A"),
-		b.yNOD8qdg3("VAB1AHIAcQB1AG8AaQBzAGUA"), b.yNOD8qdg3("UwBrAHkAIABCAGwAdQBlAA=="),b.yNOD8qdg3("UABsAHUAbQA="), b.yNOD8qdg3("RwByAGEAeQAtADIANQAlAA=="),
-		b.yNOD8qdg3("UgBvAHMAZQA="), b.yNOD8qdg3("VABhAG4A"),b.yNOD8qdg3("TABpAGcAaAB0ACAAWQBlAGwAbABvAHcA"),
-		b.yNOD8qdg3("TABpAGcAaAB0ACAARwByAGUAZQBuAA=="),b.yNOD8qdg3("TABpAGcAaAB0ACAAVAB1AHIAcQB1AG8AaQBzAGUA"),
-		b.yNOD8qdg3("UABhAGwAZQAgAEIAbAB1AGUA"), b.yNOD8qdg3("TABhAHYAZQBuAGQAZQByAA=="), b.yNOD8qdg3("VwBoAGkAdABlAA=="),
+					TextHelpers.DecodeBase64Unicode("QgBsAGEAYwBrAA=="), TextHelpers.DecodeBase64Unicode("QgByAG8AdwBuAA=="), TextHelpers.DecodeBase64Unicode("TwBsAGkAdgBlACAARwByAGUAZQBuAA=="),
+		TextHelpers.DecodeBase64Unicode("RABhAHIAawAgAEcAcgBlAGUAbgA="), TextHelpers.DecodeBase64Unicode("RABhAHIAawAgAFQAZQBhAGwA"), TextHelpers.DecodeBase64Unicode("RABhAHIAawAgAEIAbAB1AGUA"),
+		TextHelpers.DecodeBase64Unicode("SQBuAGQAaQBnAG8A"), TextHelpers.DecodeBase64Unicode("RwByAGEAeQAtADgAMAAlAA=="), TextHelpers.DecodeBase64Unicode("RABhAHIAawAgAFIAZQBkAA=="),
+		TextHelpers.DecodeBase64Unicode("TwByAGEAbgBnAGUA"), TextHelpers.DecodeBase64Unicode("RABhAHIAawAgAFkAZQBsAGwAbwB3AA=="), TextHelpers.DecodeBase64Unicode("RwByAGUAZQBuAA=="),
+		TextHelpers.DecodeBase64Unicode("VABlAGEAbAA="), TextHelpers.DecodeBase64Unicode("QgBsAHUAZQA="), TextHelpers.DecodeBase64Unicode("QgBsAHUAZQAtAEcAcgBhAHkA"), TextHelpers.DecodeBase64Unicode("RwByAGEAeQAtADUAMAAlAA=="),
+		TextHelpers.DecodeBase64Unicode("UgBlAGQA"), TextHelpers.DecodeBase64Unicode("TABpAGcAaAB0ACAATwByAGEAbgBnAGUA"), TextHelpers.DecodeBase64Unicode("TABpAG0AZQA="), TextHelpers.DecodeBase64Unicode("UwBlAGEAIABHAHIAZQBlAG4A"),
+		TextHelpers.DecodeBase64Unicode("QQBxAHUAYQA="), TextHelpers.DecodeBase64Unicode("TABpAGcAaAB0ACAAQgBsAHUAZQA="), TextHelpers.DecodeBase64Unicode("VgBpAG8AbABlAHQA"), TextHelpers.DecodeBase64Unicode("RwByAGEAeQAtADQAMAAlAA=="),
+		TextHelpers.DecodeBase64Unicode("UABpAG4AawA="), TextHelpers.DecodeBase64Unicode("RwBvAGwAZAA="), TextHelpers.DecodeBase64Unicode("WQBlAGwAbABvAHcA"), TextHelpers.DecodeBase64Unicode("QgByAGkAZwBoAHQAIABHAHIAZQBlAG4A"),
+		TextHelpers.DecodeBase64Unicode("VAB1AHIAcQB1AG8AaQBzAGUA"), TextHelpers.DecodeBase64Unicode("UwBrAHkAIABCAGwAdQBlAA=="),TextHelpers.DecodeBase64Unicode("UABsAHUAbQA="), TextHelpers.DecodeBase64Unicode("RwByAGEAeQAtADIANQAlAA=="),
+		TextHelpers.DecodeBase64Unicode("UgBvAHMAZQA="), TextHelpers.DecodeBase64Unicode("VABhAG4A"),TextHelpers.DecodeBase64Unicode("TABpAGcAaAB0ACAAWQBlAGwAbABvAHcA"),
+		TextHelpers.DecodeBase64Unicode("TABpAGcAaAB0ACAARwByAGUAZQBuAA=="),TextHelpers.DecodeBase64Unicode("TABpAGcAaAB0ACAAVAB1AHIAcQB1AG8AaQBzAGUA"),
+		TextHelpers.DecodeBase64Unicode("UABhAGwAZQAgAEIAbAB1AGUA"), TextHelpers.DecodeBase64Unicode("TABhAHYAZQBuAGQAZQByAA=="), TextHelpers.DecodeBase64Unicode("VwBoAGkAdABlAA=="),
 											 };
 		///The dummy button the have as the cancel button
 		private System.Windows.Forms.Button cancel = new Button();

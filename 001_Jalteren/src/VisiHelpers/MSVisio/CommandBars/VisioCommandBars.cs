@@ -6,11 +6,11 @@ using Jalteren.VisiHelpers.MSVisio;
 using Visio = Microsoft.Office.Interop.Visio;
 
 using QlmLicenseLib;
-using QuotePixLib;
 
 
 namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 {
+    using CommandBars = Microsoft.Office.Core.CommandBars;
     internal sealed partial class VisiCommandBarButton: IVisiCommandBar
     {
         /// <summary>

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using Jalteren.Licensing;
+using Jalteren.VisiHelpers.MSVisio;
+using Visio = Microsoft.Office.Interop.Visio;
+
+namespace Jalteren.QuotePix
+{
+    /// <summary>
+    /// The application logic: one Document per host document, and the jobs that make or configure documents. It keeps
+    /// the licence state that Application hands it; while that is the expired trial its jobs change and report nothing.
+    /// </summary>
+    internal sealed partial class Engine : IDisposable
+    {
+        internal delegate void EEngine_BeforeGenerateBOM();
+
+        private static Engine m_singletonObject;
+        private readonly IApplication m_application;
+        private readonly IAddonWindowProps m_addonWindowProps;
+        private readonly bool m_followDocumentEvents;
+        private readonly Dictionary<Visio.Document, Document> m_documents = new Dictionary<Visio.Document, Document>();
+        private bool disposed;
+
+        internal static Engine GetInstance { get { return m_singletonObject; } }
+
+        private Engine(IApplication application, IAddonWindowProps addonWindowProps, string licenseState, bool followDocumentEvents)
+        {
+            m_application = application;
+            m_addonWindowProps = addonWindowProps;
+            LicenseState = licenseState;
+            m_followDocumentEvents = followDocumentEvents;
+            m_singletonObject = this;
+
+            if (m_followDocumentEvents) { VisioApplication.BeforeDocumentClose += VisioApplication_BeforeDocumentClose; }
+        }
+
+        /// <summary>
+        /// Creates the engine; with followDocumentEvents it forgets a document when the host closes it.
+        /// </summary>
+        internal static Engine Create(IApplication application, IAddonWindowProps addonWindowProps, string licenseState, bool followDocumentEvents)
+        {
+            return new Engine(application, addonWindowProps, licenseState, followDocumentEvents);
+        }
+
+        internal string ApplicationID { get { return m_application.ApplicationID; } }
+        internal Visio.Application VisioApplication { get { return m_application.VisioApplication; } }
+        internal IAddonWindowProps AddonWindowProps { get { return m_addonWindowProps; } }
+        internal string LicenseState { get; set; }
+        internal bool IsExpired { get { return LicenseState == QLMSupport.LicenseGuid_TrialExpired; } }
+
+        internal event EEngine_BeforeGenerateBOM BeforeGenerateBOM;
+
+        /// <summary>
+        /// The Document of a host document, made on first use; null for no document.
+        /// </summary>
+        internal Document Documents(Visio.Document visioDocument)
+        {
+            if (visioDocument == null) { return null; }
+            Document document;
+            if (!m_documents.TryGetValue(visioDocument, out document))
+            {
+                document = new Document(this, visioDocument);
+                m_documents.Add(visioDocument, document);
+            }
+            return document;
+        }
+
+        internal void OnBeforeGenerateBOM()
+        {
+            if (BeforeGenerateBOM != null) { BeforeGenerateBOM(); }
+        }
+
+        private void VisioApplication_BeforeDocumentClose(Visio.Document visioDocument)
+        {
+            Document document;
+            if (m_documents.TryGetValue(visioDocument, out document))
+            {
+                document.Dispose();
+                m_documents.Remove(visioDocument);
+            }
+        }
+
+        public void Dispose()
+        {
+            if (disposed) { return; }
+            disposed = true;
+            if (m_followDocumentEvents && VisioApplication != null) { VisioApplication.BeforeDocumentClose -= VisioApplication_BeforeDocumentClose; }
+            foreach (Document document in m_documents.Values) { document.Dispose(); }
+            m_documents.Clear();
+            if (m_singletonObject == this) { m_singletonObject = null; }
+        }
+    }
+}
