@@ -45,9 +45,20 @@ namespace Microsoft.Office.Core
             return bar;
         }
 
+        /// <summary>
+        /// The first control that matches. With Visible the host looks only at the visible bars and not into their
+        /// menus, which are closed: a button that is both on a menu and on a toolbar is found on the toolbar.
+        /// </summary>
         public CommandBarControl FindControl(object Type, object Id, object Tag, object Visible)
         {
-            foreach (CommandBarControl control in FindAll(Type, Tag)) { return control; }
+            bool visibleOnly = Visible is bool && (bool)Visible;
+            foreach (CommandBar bar in m_bars)
+            {
+                if (visibleOnly && !bar.Visible) { continue; }
+                List<CommandBarControl> found = new List<CommandBarControl>();
+                bar.Controls.Collect(Type, Tag, found, !visibleOnly);
+                foreach (CommandBarControl control in found) { if (!visibleOnly || control.Visible) { return control; } }
+            }
             return null;
         }
 
@@ -63,7 +74,7 @@ namespace Microsoft.Office.Core
         private List<CommandBarControl> FindAll(object type, object tag)
         {
             List<CommandBarControl> found = new List<CommandBarControl>();
-            foreach (CommandBar bar in m_bars) { bar.Controls.Collect(type, tag, found); }
+            foreach (CommandBar bar in m_bars) { bar.Controls.Collect(type, tag, found, true); }
             return found;
         }
 
@@ -93,9 +104,10 @@ namespace Microsoft.Office.Core
         public CommandBarControl FindControl(object Type, object Id, object Tag, object Visible, object Recursive)
         {
             List<CommandBarControl> found = new List<CommandBarControl>();
-            Controls.Collect(Type, Tag, found);
+            Controls.Collect(Type, Tag, found, Recursive is bool && (bool)Recursive);
             foreach (CommandBarControl control in found)
             {
+                if (Visible is bool && (bool)Visible && !control.Visible) { continue; }
                 // Without a tag the caption names the control.
                 if (Tag is string && (string)Tag == control.Tag) { return control; }
                 if (Tag is string && (string)Tag == control.Caption && string.IsNullOrEmpty(control.Tag)) { return control; }
@@ -138,7 +150,7 @@ namespace Microsoft.Office.Core
 
         internal void Remove(CommandBarControl control) { m_controls.Remove(control); }
 
-        internal void Collect(object type, object tag, List<CommandBarControl> found)
+        internal void Collect(object type, object tag, List<CommandBarControl> found, bool recursive)
         {
             foreach (CommandBarControl control in m_controls)
             {
@@ -146,7 +158,7 @@ namespace Microsoft.Office.Core
                 bool tagMatches = !(tag is string) || control.Tag == (string)tag || control.Caption == (string)tag;
                 if (typeMatches && tagMatches) { found.Add(control); }
                 CommandBarPopup popup = control as CommandBarPopup;
-                if (popup != null) { popup.CommandBar.Controls.Collect(type, tag, found); }
+                if (popup != null && recursive) { popup.CommandBar.Controls.Collect(type, tag, found, true); }
             }
         }
 

@@ -77,6 +77,12 @@ namespace Jalteren.QuotePix
 		public void OnRibbonLoad(IRibbonUI ribbonUI)
 		{
 			this.ribbon = ribbonUI;
+			_visioApplication = Application.GetInstance.VisioApplication;
+			_visioApplication.DocumentCreated += OnDocumentStateChanged;
+			_visioApplication.DocumentOpened += OnDocumentStateChanged;
+			_visioApplication.BeforeDocumentClose += OnDocumentStateChanged;
+			_visioApplication.WindowActivated += OnWindowActivated;
+			Application.GetInstance.Application_LicenseStateChanged += OnLicenseStateChanged;
 		}
 
 

@@ -156,7 +156,10 @@ namespace Jalteren.QuotePix
 
         private void SetCellFormula(string cellName, string formula)
         {
-            SetCellFormula(m_visioDocument.DocumentSheet, cellName, formula);
+            // An unchanged setting is not written again: the undo handler writes settings back to themselves from CellChanged.
+            Visio.Shape sheet = m_visioDocument.DocumentSheet;
+            if (sheet.get_CellExistsU(cellName, 0) != 0 && sheet.get_CellsU(cellName).FormulaU == formula) { return; }
+            SetCellFormula(sheet, cellName, formula);
         }
 
         /// <summary>

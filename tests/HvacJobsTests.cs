@@ -1,0 +1,205 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using Jalteren.Licensing;
+using Jalteren.QuotePix;
+using Microsoft.Office.Core;
+using Xunit;
+using Visio = Microsoft.Office.Interop.Visio;
+
+namespace Jalteren.Tests
+{
+    public class HvacJobsTests
+    {
+        // Supply: cables Duct.1 and Duct.2 (its "size" row has another name), a 2-D BOM item and a non-BOM line.
+        // Return: Duct.5, the mate of Duct.1.
+        private const string Drawing =
+            "<Drawing><DocumentSheet><Cell N='User.Application' F='\"quotepix\"'/></DocumentSheet>" +
+            "<Page ID='0' Name='Supply'>" +
+            "<Shape ID='1' NameU='Duct.1' OneD='1'><Cell N='Prop.qp_IsBOMItem' F='TRUE'/><Cell N='Prop.Size.Label' F='\"Size\"'/>" +
+            "<Cell N='Prop.Size' F='\"100\"'/><Cell N='Prop.Note.Label' F='\"Note\"'/><Cell N='Prop.Note' F='\"a\"'/><Cell N='Hyperlink.qp_Mate.SubAddress' F='\"Return/Duct.5\"'/></Shape>" +
+            "<Shape ID='2' NameU='Duct.2' OneD='1'><Cell N='Prop.qp_IsBOMItem' F='TRUE'/><Cell N='Prop.Width.Label' F='\"size\"'/><Cell N='Prop.Width' F='\"100\"'/><Cell N='Prop.Note.Label' F='\"Note\"'/><Cell N='Prop.Note' F='\"b\"'/></Shape>" +
+            "<Shape ID='3' NameU='Box.3'><Cell N='Prop.qp_IsBOMItem' F='TRUE'/><Cell N='Prop.Size.Label' F='\"Size\"'/><Cell N='Prop.Size' F='\"100\"'/></Shape>" +
+            "<Shape ID='4' NameU='Line.4' OneD='1'/></Page>" +
+            "<Page ID='1' Name='Return'><Shape ID='5' NameU='Duct.5' OneD='1'><Cell N='Prop.qp_IsBOMItem' F='TRUE'/>" +
+            "<Cell N='Hyperlink.qp_Mate.SubAddress' F='\"Supply/Duct.1\"'/></Shape></Page></Drawing>";
+
+        [Fact]
+        public void A_cable_is_a_one_dimensional_BOM_item_and_an_HVAC_document_holds_one()
+        {
+            Visio.Application host;
+            Visio.Document drawing = TestHost.OpenDrawing(Drawing, out host);
+            Visio.Page supply = drawing.Pages["Supply"];
+            using (Engine engine = TestApplication.CreateEngine(host))
+            {
+                Assert.Equal(new[] { "Duct.1", "Duct.2" }, Names(CableUtilities.GetAllCableShapesOnPage(supply, true, true)));
+                Assert.Equal(new[] { "Duct.1", "Duct.2", "Line.4" }, Names(CableUtilities.GetAllCableShapesOnPage(supply, true, false)));
+                Assert.Equal(new[] { "Duct.1", "Duct.2", "Box.3" }, Names(CableUtilities.GetAllCableShapesOnPage(supply, false, true)));
+                Assert.True(engine.Documents(drawing).IsHVACDocument);
+                foreach (Visio.Shape cable in CableUtilities.GetAllCableShapesOnPage(supply, true, true)) { cable.Delete(); }
+                drawing.Pages["Return"].Shapes[1].Delete();
+                Assert.False(engine.Documents(drawing).IsHVACDocument);
+            }
+        }
+
+        [Fact]
+        public void Create_TOC_lists_every_other_page_with_a_link_and_an_update_replaces_the_entries()
+        {
+            Visio.Application host;
+            Visio.Document drawing = TestHost.OpenDrawing(Drawing, out host);
+            using (Engine engine = TestApplication.CreateEngine(host))
+            {
+                engine.Documents(drawing).OnCreateTOC(host);
+                drawing.Pages.Add().Name = "Plant";
+                engine.Documents(drawing).OnCreateTOC(host);
+
+                Assert.Equal(4, drawing.Pages.Count);
+                Assert.Equal("Table of Contents", host.ActivePage.Name);
+                List<string> links = new List<string>();
+                foreach (Visio.Shape entry in host.ActivePage.Shapes) { links.Add(entry.Text + ">" + entry.get_CellsU("Hyperlink.qp_TOCEntry.SubAddress").get_ResultStr(0)); }
+                Assert.Equal(new[] { "Supply>Supply", "Return>Return", "Plant>Plant" }, links);
+            }
+        }
+
+        [Fact]
+        public void Copy_puts_the_selected_cables_on_the_picked_page_and_makes_each_original_and_copy_mates()
+        {
+            Visio.Application host;
+            Visio.Document drawing = TestHost.OpenDrawing(Drawing, out host);
+            Visio.Shape duct = drawing.Pages["Supply"].Shapes["Duct.1"];
+            host.ActiveWindow.Select(duct, (short)Visio.VisSelectArgs.visSelect);
+            host.ActiveWindow.Select(drawing.Pages["Supply"].Shapes["Box.3"], (short)Visio.VisSelectArgs.visSelect);
+            using (Engine engine = TestApplication.CreateEngine(host))
+            {
+                PickPage("Return");
+                engine.Documents(drawing).OnCopyCableToPage();
+
+                Visio.Page target = drawing.Pages["Return"];
+                Assert.Equal(2, target.Shapes.Count);
+                Visio.Shape copy = target.Shapes[2];
+                Assert.False(duct.Deleted);
+                Assert.Same(copy, CableUtilities.GetMate(duct));
+                Assert.Same(duct, CableUtilities.GetMate(copy));
+                Assert.Equal("QUEUEMARKEREVENT(\"/app=quotepix /action=Jump\")", copy.get_CellsU("Actions.qp_Jump.Action").FormulaU);
+            }
+        }
+
+        [Fact]
+        public void Move_deletes_the_originals_and_links_the_mate_of_a_moved_cable_to_its_copy()
+        {
+            Visio.Application host;
+            Visio.Document drawing = TestHost.OpenDrawing(Drawing, out host);
+            drawing.Pages.Add().Name = "Plant";
+            host.ActiveWindow.Select(drawing.Pages["Supply"].Shapes["Duct.1"], (short)Visio.VisSelectArgs.visSelect);
+            using (Engine engine = TestApplication.CreateEngine(host))
+            {
+                PickPage("Plant");
+                engine.Documents(drawing).OnMoveCableToPage();
+
+                Assert.Null(drawing.Pages["Supply"].Shapes["Duct.1"]);
+                Visio.Shape moved = drawing.Pages["Plant"].Shapes[1];
+                Assert.Equal("100", moved.get_CellsU("Prop.Size").get_ResultStr(0));
+                Assert.Same(moved, CableUtilities.GetMate(drawing.Pages["Return"].Shapes["Duct.5"]));
+            }
+        }
+
+        [Fact]
+        public void Jump_shows_and_selects_the_mate_and_leaves_a_cable_without_one_as_it_is()
+        {
+            Visio.Application host;
+            Visio.Document drawing = TestHost.OpenDrawing(Drawing, out host);
+            using (Engine engine = TestApplication.CreateEngine(host))
+            {
+                CableUtilities.OnJumpToMate(drawing.Pages["Supply"].Shapes["Duct.2"]);
+                Assert.Equal("Supply", host.ActivePage.Name);
+
+                CableUtilities.OnJumpToMate(drawing.Pages["Supply"].Shapes["Duct.1"]);
+                Assert.Equal("Return", host.ActivePage.Name);
+                Assert.Equal("Duct.5", host.ActiveWindow.Selection[1].Name);
+            }
+        }
+
+        [Fact]
+        public void Group_edit_writes_a_changed_value_to_every_selected_cable_with_that_label()
+        {
+            Visio.Application host;
+            Visio.Document drawing = TestHost.OpenDrawing(Drawing, out host);
+            Visio.Shapes supply = drawing.Pages["Supply"].Shapes;
+            foreach (string name in new[] { "Duct.1", "Duct.2", "Box.3" }) { host.ActiveWindow.Select(supply[name], (short)Visio.VisSelectArgs.visSelect); }
+            using (Engine engine = TestApplication.CreateEngine(host))
+            {
+                Dialogs.AnswerNext<SettingsForm>(form =>
+                {
+                    TypeDescriptor.GetProperties(form.Settings)["Size"].SetValue(form.Settings, "150");
+                    form.DialogResult = DialogResult.OK;
+                });
+                engine.Documents(drawing).OnCableGroupEdit();
+
+                Assert.Equal("150", supply["Duct.1"].get_CellsU("Prop.Size").get_ResultStr(0));
+                Assert.Equal("150", supply["Duct.2"].get_CellsU("Prop.Width").get_ResultStr(0));
+                Assert.Equal("b", supply["Duct.2"].get_CellsU("Prop.Note").get_ResultStr(0));
+                Assert.Equal("100", supply["Box.3"].get_CellsU("Prop.Size").get_ResultStr(0));
+            }
+        }
+
+        [Fact]
+        public void While_the_trial_is_expired_TOC_and_Jump_change_nothing()
+        {
+            Visio.Application host;
+            Visio.Document drawing = TestHost.OpenDrawing(Drawing, out host);
+            using (Engine engine = TestApplication.CreateEngine(host, QLMSupport.LicenseGuid_TrialExpired))
+            {
+                engine.Documents(drawing).OnCreateTOC(host);
+                CableUtilities.OnJumpToMate(drawing.Pages["Supply"].Shapes["Duct.1"]);
+
+                Assert.Equal(2, drawing.Pages.Count);
+                Assert.Equal("Supply", host.ActivePage.Name);
+            }
+        }
+
+        [Fact]
+        public void The_ribbon_shows_the_cable_buttons_for_an_HVAC_document_only_and_not_while_expired()
+        {
+            Visio.Application host;
+            TestHost.OpenDrawing(Drawing, out host);
+            Dialogs.AnswerNext<LicenseTrialPeriodForm>(form => form.DialogResult = DialogResult.OK);
+            using (QuotePix.Application application = QuotePix.Application.Create(host, "quotepix"))
+            {
+                AppRibbon ribbon = new AppRibbon();
+                ribbon.OnRibbonLoad(new Ribbon());
+                Assert.False(ribbon.GetVisible(new RibbonControl("btnCopyCableToPage")));
+
+                application.LicenseState = QLMSupport.LicenseGuid_TrialActive;
+                foreach (string id in new[] { "btnCopyCableToPage", "btnMoveCableToPage", "btnCableGroupEdit" }) { Assert.True(ribbon.GetVisible(new RibbonControl(id))); }
+
+                QuotePix.Document.SetCellFormula(host.Documents.Add(string.Empty).DocumentSheet, "User.Application", "\"quotepix\"");
+                Assert.False(ribbon.GetVisible(new RibbonControl("btnMoveCableToPage")));
+            }
+        }
+
+        private static void PickPage(string pageName)
+        {
+            Dialogs.AnswerNext<PageListForm>(form =>
+            {
+                form.Pages.SetItemChecked(form.Pages.Items.IndexOf(pageName), true);
+                form.DialogResult = DialogResult.OK;
+            });
+        }
+
+        private static List<string> Names(List<Visio.Shape> shapes) { return shapes.ConvertAll(shape => shape.Name); }
+
+        private sealed class Ribbon : IRibbonUI
+        {
+            public void Invalidate() { }
+            public void InvalidateControl(string ControlID) { }
+        }
+
+        private sealed class RibbonControl : IRibbonControl
+        {
+            internal RibbonControl(string id) { Id = id; }
+            public string Id { get; private set; }
+            public object Context { get { return null; } }
+            public string Tag { get { return string.Empty; } }
+        }
+    }
+}
