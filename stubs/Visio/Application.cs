@@ -30,13 +30,11 @@ namespace Microsoft.Office.Interop.Visio
         public bool IsUndoingOrRedoing { get; set; }
         /// <summary>14 unless the host says otherwise; below 14 the add-in shows the classic menus.</summary>
         public int TypelibMinorVersion { get; set; }
-        public string Version { get { return TypelibMinorVersion + ".0"; } }
         public object CommandBars { get { return m_commandBars ?? (m_commandBars = new Microsoft.Office.Core.CommandBars()); } }
 
         public event EApplication_MarkerEventEventHandler MarkerEvent;
         public event EApplication_CellChangedEventHandler CellChanged;
         public event EApplication_EnterScopeEventHandler EnterScope;
-        public event EApplication_ExitScopeEventHandler ExitScope;
         public event EApplication_VisioIsIdleEventHandler VisioIsIdle;
         public event EApplication_NoEventsPendingEventHandler NoEventsPending;
         public event EApplication_AppObjActivatedEventHandler AppObjActivated;
@@ -47,7 +45,6 @@ namespace Microsoft.Office.Interop.Visio
         public event EApplication_WindowEventHandler BeforeWindowClosed;
         public event EApplication_DocumentEventHandler DocumentCreated;
         public event EApplication_DocumentEventHandler DocumentOpened;
-        public event EApplication_DocumentEventHandler DocumentChanged;
         public event EApplication_DocumentEventHandler BeforeDocumentClose;
         public event EApplication_ShapeEventHandler ShapeAdded;
         public event EApplication_ShapeEventHandler BeforeShapeDelete;
@@ -94,7 +91,6 @@ namespace Microsoft.Office.Interop.Visio
         {
             if (EnterScope != null) { EnterScope(this, commandID, description); }
             command();
-            if (ExitScope != null) { ExitScope(this, commandID, description, false); }
         }
 
         internal void Activate(Window window)
@@ -110,7 +106,6 @@ namespace Microsoft.Office.Interop.Visio
         internal void OnSelectionChanged(Window window) { if (SelectionChanged != null) { SelectionChanged(window); } }
         internal void OnDocumentCreated(Document document) { if (DocumentCreated != null) { DocumentCreated(document); } }
         internal void OnDocumentOpened(Document document) { if (DocumentOpened != null) { DocumentOpened(document); } }
-        internal void OnDocumentChanged(Document document) { if (DocumentChanged != null) { DocumentChanged(document); } }
         internal void OnBeforeDocumentClose(Document document) { if (BeforeDocumentClose != null) { BeforeDocumentClose(document); } }
         internal void OnCellChanged(Cell cell) { if (CellChanged != null) { CellChanged(cell); } }
         internal void OnShapeAdded(Shape shape) { if (ShapeAdded != null) { ShapeAdded(shape); } }

@@ -84,12 +84,7 @@ namespace Microsoft.Office.Interop.Visio
                 get_CellsU("Prop." + rowName + ".Label").FormulaU = Quote(recordset.ColumnNames[i]);
                 get_CellsU("Prop." + rowName).FormulaU = Quote(Convert.ToString(values[i]));
             }
-            LinkedRecordsetID = DataRecordsetID;
-            LinkedRowID = RowID;
         }
-
-        public int LinkedRecordsetID { get; private set; }
-        public int LinkedRowID { get; private set; }
 
         private static string Quote(string text) { return "\"" + (text ?? string.Empty).Replace("\"", "\"\"") + "\""; }
     }

@@ -76,8 +76,7 @@ namespace Microsoft.Office.Interop.Visio
             Pages = new Pages(this);
             DocumentSheet = new Shape(this, null, 0);
             DataRecordsets = new DataRecordsets(this);
-            Colors = new Colors();
-            Title = Subject = Company = Manager = Description = Creator = Keywords = string.Empty;
+            Title = Subject = Company = Manager = Description = string.Empty;
         }
 
         public Application Application { get; private set; }
@@ -88,17 +87,13 @@ namespace Microsoft.Office.Interop.Visio
         public string FullName { get { return m_fullName ?? Name; } }
         public Pages Pages { get; private set; }
         public Shape DocumentSheet { get; private set; }
-        public Shape GestureFormatSheet { get { return DocumentSheet; } }
         public DataRecordsets DataRecordsets { get; private set; }
-        public Colors Colors { get; private set; }
         public bool Saved { get; set; }
         public string Title { get; set; }
         public string Subject { get; set; }
         public string Company { get; set; }
         public string Manager { get; set; }
         public string Description { get; set; }
-        public string Creator { get; set; }
-        public string Keywords { get; set; }
 
         internal void SetFullName(string fullName)
         {
@@ -142,7 +137,6 @@ namespace Microsoft.Office.Interop.Visio
         internal Pages(Document document) { Document = document; }
 
         public Document Document { get; private set; }
-        public Application Application { get { return Document.Application; } }
         public short Count { get { return (short)m_pages.Count; } }
 
         /// <summary>1-based index, or a page name.</summary>
@@ -159,8 +153,6 @@ namespace Microsoft.Office.Interop.Visio
                 return m_pages[Convert.ToInt32(index) - 1];
             }
         }
-        public Page get_ItemU(object index) { return this[index]; }
-        public Page get_ItemFromID(int id) { return m_pages.Find(p => p.ID == id); }
 
         public Page Add()
         {
@@ -217,16 +209,6 @@ namespace Microsoft.Office.Interop.Visio
         {
             Shape shape = Shapes.Create("Rectangle");
             shape.SetGeometry(x1, y1, x2, y2);
-            shape.Added();
-            return shape;
-        }
-
-        /// <summary>Draws a one-dimensional line.</summary>
-        public Shape DrawLine(double xBegin, double yBegin, double xEnd, double yEnd)
-        {
-            Shape shape = Shapes.Create("Dynamic connector");
-            shape.OneD = -1;
-            shape.SetGeometry(xBegin, yBegin, xEnd, yEnd);
             shape.Added();
             return shape;
         }
@@ -342,40 +324,17 @@ namespace Microsoft.Office.Interop.Visio
     {
         private readonly List<Shape> m_shapes = new List<Shape>();
 
-        internal Selection(Window window) { Window = window; IterationMode = (int)VisSelectMode.visSelModeSkipSuper; }
+        internal Selection(Window window) { Window = window; }
 
         public Window Window { get; private set; }
-        public Application Application { get { return Window.Application; } }
-        public Document Document { get { return Window.Document; } }
-        public Page ContainingPage { get { return Window.Page as Page; } }
         public int Count { get { return m_shapes.Count; } }
         public int IterationMode { get; set; }
-        public Shape PrimaryItem { get { return m_shapes.Count == 0 ? null : m_shapes[0]; } }
         public Shape this[int index] { get { return m_shapes[index - 1]; } }
-
-        public void Select(Shape SheetObject, short SelectAction)
-        {
-            if (SelectAction == (short)VisSelectArgs.visDeselect) { m_shapes.Remove(SheetObject); }
-            else if (!m_shapes.Contains(SheetObject)) { m_shapes.Add(SheetObject); }
-        }
 
         internal void Add(Shape shape) { if (!m_shapes.Contains(shape)) { m_shapes.Add(shape); } }
         internal void Remove(Shape shape) { m_shapes.Remove(shape); }
         internal void Clear() { m_shapes.Clear(); }
 
         public IEnumerator GetEnumerator() { return new List<Shape>(m_shapes).GetEnumerator(); }
-    }
-
-    public partial class Colors
-    {
-        public Color this[int index] { get { return new Color((short)((index * 53) % 256), (short)((index * 97) % 256), (short)((index * 193) % 256)); } }
-    }
-
-    public partial class Color
-    {
-        internal Color(short red, short green, short blue) { Red = red; Green = green; Blue = blue; }
-        public short Red { get; private set; }
-        public short Green { get; private set; }
-        public short Blue { get; private set; }
     }
 }

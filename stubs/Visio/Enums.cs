@@ -7,22 +7,16 @@ namespace Microsoft.Office.Interop.Visio
         visSectionObject = 1, visSectionCharacter = 3, visSectionAction = 240, visSectionUser = 242, visSectionProp = 243,
         visSectionHyperlink = 244, visSectionSmartTag = 247
     }
-    public enum VisRowIndices : short { visRowFirst = 0, visRowLast = -2, visRowLine = 2 }
-    public enum VisCellIndices : short { visLineWeight = 0, visLineColor = 1, visLinePattern = 2, visCharacterStyle = 2 }
-    public enum VisCellVals { visFontItalic = 2 }
-    public enum VisRowTags : short { visTagDefault = 0 }
     public enum VisEventCodes { visEvtIdMostRecent = 0x1000 }
-    public enum VisSelectMode { visSelModeSkipSuper = 256, visSelModeOnlySuper = 512, visSelModeSkipSub = 1024, visSelModeOnlySub = 2048 }
     public enum VisSelectionIteration { visSelModeSkipSub = 1024 }
-    public enum VisSelectArgs : short { visDeselect = 1, visSelect = 2, visSubSelect = 3, visSelectAll = 4, visDeselectAll = 256 }
+    public enum VisSelectArgs : short { visDeselect = 1, visSelect = 2, visDeselectAll = 256 }
     public enum VisWinTypes { visDrawing = 1, visAnchorBarAddon = 6 }
     public enum VisWindowStates { visWSNone = 0, visWSFloating = 1 }
-    public enum VisUICmds { visCmdFormatItalic = 1065, visCmdDuplicatePage = 2383 }
+    public enum VisUICmds { visCmdDuplicatePage = 2383 }
 
     public delegate void EApplication_MarkerEventEventHandler(Application app, int SequenceNum, string ContextString);
     public delegate void EApplication_CellChangedEventHandler(Cell Cell);
     public delegate void EApplication_EnterScopeEventHandler(Application app, int nScopeID, string bstrDescription);
-    public delegate void EApplication_ExitScopeEventHandler(Application app, int nScopeID, string bstrDescription, bool bErrOrCancelled);
     public delegate void EApplication_VisioIsIdleEventHandler(Application app);
     public delegate void EApplication_NoEventsPendingEventHandler(Application app);
     public delegate void EApplication_AppObjActivatedEventHandler(Application app);

@@ -91,7 +91,6 @@ namespace Microsoft.Office.Interop.Visio
         public short OneD { get; set; }
         public Shapes Shapes { get; private set; }
         public string Text { get { return m_text; } set { m_text = value ?? string.Empty; Document.Saved = false; } }
-        public Characters Characters { get { return new Characters(this); } }
         public bool Deleted { get; private set; }
 
         public void Delete()
@@ -118,20 +117,10 @@ namespace Microsoft.Office.Interop.Visio
 
         // ---- ShapeSheet ----
 
-        public short get_SectionExists(short Section, short fExistsLocally)
-        {
-            return (short)(Section == (short)VisSectionIndices.visSectionObject || (m_sections.ContainsKey(Section) && m_sections[Section].Count > 0) ? -1 : 0);
-        }
-
         public short get_RowCount(short Section)
         {
             if (Section == (short)VisSectionIndices.visSectionObject) { return 1; }
             return (short)(m_sections.ContainsKey(Section) ? m_sections[Section].Count : 0);
-        }
-
-        public short get_RowExists(short Section, short Row, short fExistsLocally)
-        {
-            return (short)(Row >= 0 && Row < get_RowCount(Section) ? -1 : 0);
         }
 
         public string get_RowName(short Section, short Row) { return Rows(Section)[Row].Name; }
@@ -144,14 +133,6 @@ namespace Microsoft.Office.Interop.Visio
             rows.Add(new Row(this, Section, (short)rows.Count, RowName));
             Document.Saved = false;
             return (short)(rows.Count - 1);
-        }
-
-        public short AddRow(short Section, short Row, short RowTag)
-        {
-            List<Row> rows = Rows(Section);
-            string name = "Row_" + (rows.Count + 1);
-            while (FindRow(Section, name) != null) { name += "_"; }
-            return AddNamedRow(Section, name, RowTag);
         }
 
         public void DeleteRow(short Section, short Row)
@@ -172,7 +153,6 @@ namespace Microsoft.Office.Interop.Visio
         {
             return (short)(Resolve(localeIndependentCellName, false) != null ? -1 : 0);
         }
-        public short get_CellExists(string localeSpecificCellName, short fExistsLocally) { return get_CellExistsU(localeSpecificCellName, fExistsLocally); }
 
         /// <summary>A cell by name; a row cell whose row does not exist throws, as the host does.</summary>
         public Cell get_CellsU(string localeIndependentCellName)
@@ -181,7 +161,6 @@ namespace Microsoft.Office.Interop.Visio
             if (cell == null) { throw new ArgumentException("Unexpected end of file or no such cell: " + localeIndependentCellName); }
             return cell;
         }
-        public Cell get_Cells(string localeSpecificCellName) { return get_CellsU(localeSpecificCellName); }
 
         internal Row FindRow(short section, string rowName)
         {
@@ -253,7 +232,6 @@ namespace Microsoft.Office.Interop.Visio
         public short Section { get; private set; }
         public short Index { get; internal set; }
         public string Name { get; private set; }
-        public string NameU { get { return Name; } }
         internal IEnumerable<Cell> Cells { get { return m_cells; } }
 
         internal Cell GetCell(string column, bool create)
@@ -292,7 +270,6 @@ namespace Microsoft.Office.Interop.Visio
         public Application Application { get { return Document.Application; } }
         public Row ContainingRow { get { return Row; } }
         public short Section { get { return Row.Section; } }
-        public short RowIndex { get { return Row.Index; } }
         public string Name
         {
             get
@@ -315,7 +292,6 @@ namespace Microsoft.Office.Interop.Visio
                 Document.Changed(this);
             }
         }
-        public string Formula { get { return FormulaU; } set { FormulaU = value; } }
 
         internal void SetFormulaSilently(string formula) { m_formula = formula ?? string.Empty; }
 
@@ -336,10 +312,7 @@ namespace Microsoft.Office.Interop.Visio
             return double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : 0;
         }
 
-        public void set_Result(object UnitsNameOrCode, double newValue) { FormulaU = newValue.ToString(CultureInfo.InvariantCulture); }
-
-        public double ResultIU { get { return get_Result(null); } set { set_Result(null, value); } }
-        public int ResultInt { get { return (int)get_Result(null); } }
+        public double ResultIU { get { return get_Result(null); } }
 
         private object Evaluate()
         {
@@ -356,18 +329,6 @@ namespace Microsoft.Office.Interop.Visio
             if (double.TryParse(formula, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) { return number; }
             return formula;
         }
-    }
-
-    public interface IVCharacters
-    {
-        string Text { get; }
-    }
-
-    public partial class Characters : IVCharacters
-    {
-        private readonly Shape m_shape;
-        internal Characters(Shape shape) { m_shape = shape; }
-        public string Text { get { return m_shape.Text; } set { m_shape.Text = value; } }
     }
 }
 
