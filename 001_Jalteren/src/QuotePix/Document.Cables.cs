@@ -157,20 +157,6 @@ namespace Jalteren.QuotePix
         }
 
         /// <summary>
-        /// The name of the first shape-data row with this label (compared as GetShapeDataValue does); null when none has it.
-        /// </summary>
-        private static string FindShapeDataRow(Visio.Shape visioShape, string label)
-        {
-            short section = (short)Visio.VisSectionIndices.visSectionProp;
-            for (short row = 0; row < visioShape.get_RowCount(section); row++)
-            {
-                string rowName = visioShape.get_RowName(section, row);
-                if (string.Equals(GetCellString(visioShape, "Prop." + rowName + ".Label").Trim(), label, StringComparison.OrdinalIgnoreCase)) { return rowName; }
-            }
-            return null;
-        }
-
-        /// <summary>
         /// The labelled shape data of a shape as properties (label → value) for the property grid.
         /// </summary>
         private sealed class ShapeDataValues : CustomTypeDescriptor

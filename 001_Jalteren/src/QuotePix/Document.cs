@@ -96,13 +96,22 @@ namespace Jalteren.QuotePix
         /// </summary>
         internal static string GetShapeDataValue(Visio.Shape visioShape, string labels)
         {
+            string rowName = FindShapeDataRow(visioShape, labels);
+            return rowName == null ? null : GetCellString(visioShape, "Prop." + rowName);
+        }
+
+        /// <summary>
+        /// The name of the first shape-data row whose label is one of the labels (compared ignoring case); null when none is.
+        /// </summary>
+        internal static string FindShapeDataRow(Visio.Shape visioShape, string labels)
+        {
             List<string> wanted = CleanLabels(SplitList(labels));
             short section = (short)Visio.VisSectionIndices.visSectionProp;
             for (short row = 0; row < visioShape.get_RowCount(section); row++)
             {
                 string rowName = visioShape.get_RowName(section, row);
                 string label = GetCellString(visioShape, "Prop." + rowName + ".Label");
-                if (wanted.Exists(l => string.Equals(l, label.Trim(), StringComparison.OrdinalIgnoreCase))) { return GetCellString(visioShape, "Prop." + rowName); }
+                if (wanted.Exists(l => string.Equals(l, label.Trim(), StringComparison.OrdinalIgnoreCase))) { return rowName; }
             }
             return null;
         }
