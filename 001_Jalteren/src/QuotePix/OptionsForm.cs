@@ -28,16 +28,9 @@ namespace Jalteren.QuotePix
             FlowLayoutPanel options = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, Padding = new Padding(8) };
             options.Controls.Add(m_displayStatusWindow);
             options.Controls.Add(m_displaySmartTags);
-            Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-            buttons.Controls.Add(cancelButton);
-            buttons.Controls.Add(okButton);
 
             Controls.Add(options);
-            Controls.Add(buttons);
-            AcceptButton = okButton;
-            CancelButton = cancelButton;
+            DialogButtons.Add(this, "OK", "Cancel");
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

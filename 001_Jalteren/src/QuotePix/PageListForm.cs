@@ -22,16 +22,9 @@ namespace Jalteren.QuotePix
             List<string> isChecked = new List<string>(checkedNames);
             m_pages = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
             foreach (string pageName in pageNames) { m_pages.Items.Add(pageName, isChecked.Contains(pageName)); }
-            Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-            buttons.Controls.Add(cancelButton);
-            buttons.Controls.Add(okButton);
 
             Controls.Add(m_pages);
-            Controls.Add(buttons);
-            AcceptButton = okButton;
-            CancelButton = cancelButton;
+            DialogButtons.Add(this, "OK", "Cancel");
         }
 
         internal CheckedListBox Pages { get { return m_pages; } }

@@ -29,16 +29,8 @@ namespace Jalteren.QuotePix
                 list.Items.Add(new ListViewItem(new string[] { line.Item, line.Description, line.Quantity.ToString(CultureInfo.CurrentCulture), line.UnitCost.ToString(CultureInfo.CurrentCulture), line.Total.ToString(CultureInfo.CurrentCulture) }));
             }
 
-            Button generateButton = new Button { Text = "Generate Report", DialogResult = DialogResult.OK, AutoSize = true };
-            Button closeButton = new Button { Text = "Close", DialogResult = DialogResult.Cancel };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-            buttons.Controls.Add(closeButton);
-            buttons.Controls.Add(generateButton);
-
             Controls.Add(list);
-            Controls.Add(buttons);
-            AcceptButton = generateButton;
-            CancelButton = closeButton;
+            DialogButtons.Add(this, "Generate Report", "Close");
         }
     }
 }

@@ -21,16 +21,9 @@ namespace Jalteren.QuotePix
             MaximizeBox = false;
 
             m_grid = new PropertyGrid { Dock = DockStyle.Fill, PropertySort = PropertySort.NoSort, ToolbarVisible = false, SelectedObject = settings };
-            Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-            buttons.Controls.Add(cancelButton);
-            buttons.Controls.Add(okButton);
 
             Controls.Add(m_grid);
-            Controls.Add(buttons);
-            AcceptButton = okButton;
-            CancelButton = cancelButton;
+            DialogButtons.Add(this, "OK", "Cancel");
         }
 
         internal object Settings { get { return m_grid.SelectedObject; } }

@@ -34,16 +34,9 @@ namespace Jalteren.QuotePix
                 }
             }
             if (m_templates.Items.Count > 0) { m_templates.SelectedIndex = 0; }
-            Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-            buttons.Controls.Add(cancelButton);
-            buttons.Controls.Add(okButton);
 
             Controls.Add(m_templates);
-            Controls.Add(buttons);
-            AcceptButton = okButton;
-            CancelButton = cancelButton;
+            DialogButtons.Add(this, "OK", "Cancel");
         }
 
         internal ListBox Templates { get { return m_templates; } }
