@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -96,7 +97,7 @@ namespace Jalteren.Tests
                 PickPage("Plant");
                 engine.Documents(drawing).OnMoveCableToPage();
 
-                Assert.Null(drawing.Pages["Supply"].Shapes["Duct.1"]);
+                Assert.Throws<ArgumentException>(() => drawing.Pages["Supply"].Shapes["Duct.1"]);
                 Visio.Shape moved = drawing.Pages["Plant"].Shapes[1];
                 Assert.Equal("100", moved.get_CellsU("Prop.Size").get_ResultStr(0));
                 Assert.Same(moved, CableUtilities.GetMate(drawing.Pages["Return"].Shapes["Duct.5"]));

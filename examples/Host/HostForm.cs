@@ -62,6 +62,7 @@ namespace Jalteren.QuotePixHost
             m_visioApplication.ShapeAdded += shapeChanged;
             m_visioApplication.BeforeShapeDelete += shapeChanged;
             System.Windows.Forms.Application.Idle += OnIdle;
+            m_visioApplication.WindowHandle32 = Handle.ToInt32();
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

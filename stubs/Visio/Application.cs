@@ -28,6 +28,8 @@ namespace Microsoft.Office.Interop.Visio
         public Document ActiveDocument { get { return ActiveWindow == null ? null : ActiveWindow.Document; } }
         public Page ActivePage { get { return ActiveWindow == null ? null : ActiveWindow.Page as Page; } }
         public bool IsUndoingOrRedoing { get; set; }
+        /// <summary>The handle of the host's main window: 0 until a host sets it.</summary>
+        public int WindowHandle32 { get; set; }
         /// <summary>14 unless the host says otherwise; below 14 the add-in shows the classic menus.</summary>
         public int TypelibMinorVersion { get; set; }
         public object CommandBars { get { return m_commandBars ?? (m_commandBars = new Microsoft.Office.Core.CommandBars()); } }

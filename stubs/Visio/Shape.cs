@@ -22,7 +22,12 @@ namespace Microsoft.Office.Interop.Visio
         {
             get
             {
-                if (index is string) { return m_shapes.Find(s => s.Name == (string)index || s.NameU == (string)index); }
+                if (index is string)
+                {
+                    Shape shape = m_shapes.Find(s => s.Name == (string)index || s.NameU == (string)index);
+                    if (shape == null) { throw new ArgumentException("No shape named " + index); }
+                    return shape;
+                }
                 return m_shapes[Convert.ToInt32(index) - 1];
             }
         }
@@ -48,7 +53,11 @@ namespace Microsoft.Office.Interop.Visio
 
         internal void Remove(Shape shape) { m_shapes.Remove(shape); }
 
-        public IEnumerator GetEnumerator() { return new List<Shape>(m_shapes).GetEnumerator(); }
+        /// <summary>Enumerates by index, as the host does: a shape deleted meanwhile shifts the rest.</summary>
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < m_shapes.Count; i++) { yield return m_shapes[i]; }
+        }
     }
 
     public partial class Shape
@@ -210,7 +219,8 @@ namespace Microsoft.Office.Interop.Visio
                 if (row == null) { return null; }
                 string column = parts.Length > 2 ? parts[2] : Columns(section)[0];
                 if (Array.FindIndex(Columns(section), c => string.Equals(c, column, StringComparison.OrdinalIgnoreCase)) < 0) { return null; }
-                return row.GetCell(column, true);
+                // A row holds every column of its section; without create the answer is a cell that the row does not keep.
+                return row.GetCell(column, create) ?? new Cell(row, column);
             }
             return m_objectRow.GetCell(name, create);
         }

@@ -60,7 +60,11 @@ namespace Jalteren.QuotePix
             string shapeName = subAddress.Substring(slash + 1);
             foreach (Visio.Page page in visioShape.Document.Pages)
             {
-                if (page.Name == pageName) { return page.Shapes[shapeName]; }
+                if (page.Name != pageName) { continue; }
+                foreach (Visio.Shape shape in page.Shapes)
+                {
+                    if (shape.Name == shapeName) { return shape; }
+                }
             }
             return null;
         }

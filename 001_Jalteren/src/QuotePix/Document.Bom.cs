@@ -135,6 +135,7 @@ namespace Jalteren.QuotePix
                     if (GetShapeDataValue(visioShape, label) == null) { AddShapeDataRow(visioShape, label); }
                 }
                 SetCellFormula(visioShape, CellName.UserApplication, Quote(m_engine.ApplicationID));
+                if (BOMDisplaySmartTags) { AddSmartTag(visioShape); }
             }
         }
 
@@ -305,8 +306,6 @@ namespace Jalteren.QuotePix
             bool display = !BOMDisplaySmartTags;
             BOMDisplaySmartTags = display;
 
-            string tagName = Quote(RowNames.BOMActions);
-            string action = "QUEUEMARKEREVENT(" + Quote("/app=" + m_engine.ApplicationID + " /action=" + MarkerEventDocumentActions.GenerateReport) + ")";
             foreach (Visio.Page visioPage in m_visioDocument.Pages)
             {
                 foreach (Visio.Shape visioShape in visioPage.Shapes)
@@ -314,10 +313,7 @@ namespace Jalteren.QuotePix
                     if (!IsBOMItem(visioShape)) { continue; }
                     if (display)
                     {
-                        SetCellFormula(visioShape, ShapeSmartTagCells.BOMActions + ".TagName", tagName);
-                        SetCellFormula(visioShape, ShapeActionCells.IsBOMItem + ".Action", action);
-                        SetCellFormula(visioShape, ShapeActionCells.IsBOMItem + ".Menu", Quote(Properties.Resources.menu_GenerateReport_Caption));
-                        SetCellFormula(visioShape, ShapeActionCells.IsBOMItem + ".TagName", tagName);
+                        AddSmartTag(visioShape);
                     }
                     else
                     {
@@ -326,6 +322,18 @@ namespace Jalteren.QuotePix
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Gives the BOM item the smart tag and action rows whose action generates the report.
+        /// </summary>
+        private void AddSmartTag(Visio.Shape visioShape)
+        {
+            string tagName = Quote(RowNames.BOMActions);
+            SetCellFormula(visioShape, ShapeSmartTagCells.BOMActions + ".TagName", tagName);
+            SetCellFormula(visioShape, ShapeActionCells.IsBOMItem + ".Action", "QUEUEMARKEREVENT(" + Quote("/app=" + m_engine.ApplicationID + " /action=" + MarkerEventDocumentActions.GenerateReport) + ")");
+            SetCellFormula(visioShape, ShapeActionCells.IsBOMItem + ".Menu", Quote(Properties.Resources.menu_GenerateReport_Caption));
+            SetCellFormula(visioShape, ShapeActionCells.IsBOMItem + ".TagName", tagName);
         }
 
         /// <summary>

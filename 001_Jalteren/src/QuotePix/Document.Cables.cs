@@ -47,8 +47,9 @@ namespace Jalteren.QuotePix
                 tocPage = m_visioDocument.Pages.Add();
                 tocPage.Name = TOCPageName;
             }
-            foreach (Visio.Shape shape in tocPage.Shapes)
+            for (int index = tocPage.Shapes.Count; index >= 1; index--)
             {
+                Visio.Shape shape = tocPage.Shapes[index];
                 if (shape.get_CellExistsU(TOCEntryCell, 0) != 0) { shape.Delete(); }
             }
 

@@ -35,6 +35,7 @@ namespace Jalteren.QuotePix
             Document document = Documents(VisioApplication.Documents.Add(template));
             document.BOMDisplayStatusWindow = UserSettings.obj.DisplayStatusWindowDefault;
             document.BOMDisplaySmartTags = UserSettings.obj.DisplaySmartTagsDefault;
+            document.RefreshBOMStatusWindowState();
         }
 
         /// <summary>

@@ -31,11 +31,17 @@ namespace Jalteren.QuotePix
             m_followDocumentEvents = followDocumentEvents;
             m_singletonObject = this;
 
-            if (m_followDocumentEvents) { VisioApplication.BeforeDocumentClose += VisioApplication_BeforeDocumentClose; }
+            if (m_followDocumentEvents)
+            {
+                VisioApplication.DocumentCreated += VisioApplication_DocumentOpened;
+                VisioApplication.DocumentOpened += VisioApplication_DocumentOpened;
+                VisioApplication.BeforeDocumentClose += VisioApplication_BeforeDocumentClose;
+            }
         }
 
         /// <summary>
-        /// Creates the engine; with followDocumentEvents it forgets a document when the host closes it.
+        /// Creates the engine; with followDocumentEvents it shows the status window of a document of ours that the host
+        /// opens or creates while its setting is on, and forgets a document when the host closes it.
         /// </summary>
         internal static Engine Create(IApplication application, IAddonWindowProps addonWindowProps, string licenseState, bool followDocumentEvents)
         {
@@ -70,6 +76,11 @@ namespace Jalteren.QuotePix
             if (BeforeGenerateBOM != null) { BeforeGenerateBOM(); }
         }
 
+        private void VisioApplication_DocumentOpened(Visio.Document visioDocument)
+        {
+            if (VisioDocument.IsOurs(visioDocument, ApplicationID)) { Documents(visioDocument).RefreshBOMStatusWindowState(); }
+        }
+
         private void VisioApplication_BeforeDocumentClose(Visio.Document visioDocument)
         {
             Document document;
@@ -84,7 +95,12 @@ namespace Jalteren.QuotePix
         {
             if (disposed) { return; }
             disposed = true;
-            if (m_followDocumentEvents && VisioApplication != null) { VisioApplication.BeforeDocumentClose -= VisioApplication_BeforeDocumentClose; }
+            if (m_followDocumentEvents && VisioApplication != null)
+            {
+                VisioApplication.DocumentCreated -= VisioApplication_DocumentOpened;
+                VisioApplication.DocumentOpened -= VisioApplication_DocumentOpened;
+                VisioApplication.BeforeDocumentClose -= VisioApplication_BeforeDocumentClose;
+            }
             foreach (Document document in m_documents.Values) { document.Dispose(); }
             m_documents.Clear();
             if (m_singletonObject == this) { m_singletonObject = null; }

@@ -12,8 +12,7 @@ namespace Jalteren.VisiHelpers.MSVisio
 
         public VisioWindowWrapper(Visio.Application visioApplication)
         {
-            System.Windows.Forms.Form owner = System.Windows.Forms.Form.ActiveForm;
-            m_handle = owner != null ? owner.Handle : IntPtr.Zero;
+            m_handle = new IntPtr(visioApplication.WindowHandle32);
         }
 
         public IntPtr Handle { get { return m_handle; } }
