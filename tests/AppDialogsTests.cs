@@ -38,7 +38,7 @@ namespace Jalteren.Tests
             try { throw new InvalidOperationException("The report must show this"); }
             catch (Exception ex) { error = ex; }
             string text = null;
-            Dialogs.AnswerNext<ErrorReportingForm>(form => { text = form.ReportText; form.DialogResult = DialogResult.OK; });
+            Dialogs.AnswerNext<ErrorReportingForm>(form => { text = Dialogs.Find<TextBox>(form, t => true).Text; form.DialogResult = DialogResult.OK; });
 
             ExceptionFunctions.HandleError("QuotePix", "QuotePix", error);
 

@@ -93,7 +93,7 @@ namespace Jalteren.Tests
                 Document document = engine.Documents(visioDocument);
                 Visio.Shape shape = ShapeOf(visioDocument, 4);
                 host.ActiveWindow.Select(shape, (short)Visio.VisSelectArgs.visSelect);
-                Dialogs.AnswerNext<SettingsForm>(form => { ((ConvertShapeSettings)form.Settings).TagLabel = "Serial No"; form.DialogResult = DialogResult.OK; });
+                Dialogs.AnswerNext<SettingsForm>(form => { ((ConvertShapeSettings)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject).TagLabel = "Serial No"; form.DialogResult = DialogResult.OK; });
 
                 document.ConvertShapesToBOMItems(host.ActiveWindow.Selection);
 
@@ -188,7 +188,7 @@ namespace Jalteren.Tests
                 Document document = engine.Documents(visioDocument);
                 Dialogs.AnswerNext<SettingsForm>(form =>
                 {
-                    LinkDataSettings settings = (LinkDataSettings)form.Settings;
+                    LinkDataSettings settings = (LinkDataSettings)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject;
                     settings.MatchColumn = "PartNo";
                     settings.RefreshInterval = 60;
                     form.DialogResult = DialogResult.OK;

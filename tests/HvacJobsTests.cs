@@ -131,7 +131,8 @@ namespace Jalteren.Tests
             {
                 Dialogs.AnswerNext<SettingsForm>(form =>
                 {
-                    TypeDescriptor.GetProperties(form.Settings)["Size"].SetValue(form.Settings, "150");
+                    object settings = Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject;
+                    TypeDescriptor.GetProperties(settings)["Size"].SetValue(settings, "150");
                     form.DialogResult = DialogResult.OK;
                 });
                 engine.Documents(drawing).OnCableGroupEdit();
@@ -182,7 +183,8 @@ namespace Jalteren.Tests
         {
             Dialogs.AnswerNext<PageListForm>(form =>
             {
-                form.Pages.SetItemChecked(form.Pages.Items.IndexOf(pageName), true);
+                CheckedListBox pages = Dialogs.Find<CheckedListBox>(form, l => true);
+                pages.SetItemChecked(pages.Items.IndexOf(pageName), true);
                 form.DialogResult = DialogResult.OK;
             });
         }

@@ -30,7 +30,7 @@ namespace Jalteren.Tests
             Visio.Application host = new Visio.Application();
             using (TestApplication.CreateEngine(host))
             {
-                Dialogs.AnswerNext<TemplateListForm>(form => { form.Templates.SelectedItem = "Chosen"; form.DialogResult = DialogResult.OK; });
+                Dialogs.AnswerNext<TemplateListForm>(form => { Dialogs.Find<ListBox>(form, l => true).SelectedItem = "Chosen"; form.DialogResult = DialogResult.OK; });
                 Engine.GetInstance.ShowNewDocumentDialog();
             }
 
@@ -50,7 +50,7 @@ namespace Jalteren.Tests
             {
                 Dialogs.AnswerNext<SettingsForm>(form =>
                 {
-                    BOMItemLabels labels = (BOMItemLabels)form.Settings;
+                    BOMItemLabels labels = (BOMItemLabels)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject;
                     labels.ItemLabels = "Part\nPart\n\nSKU";
                     labels.CostLabels = "Cost\r\nPrice";
                     labels.DescriptionLabels = labels.QuantityLabels = labels.TagLabels = "X";
@@ -92,18 +92,14 @@ namespace Jalteren.Tests
             Visio.Document document = Drawing(string.Empty, out host);
             using (Engine engine = TestApplication.CreateEngine(host))
             {
-                foreach (bool editable in new[] { false, true })
+                Dialogs.AnswerNext<SettingsForm>(form =>
                 {
-                    Dialogs.AnswerNext<SettingsForm>(form =>
-                    {
-                        ProjectProperties properties = (ProjectProperties)form.Settings;
-                        properties.Title = "Title " + editable;
-                        properties.Subject = properties.Company = properties.Manager = properties.Description = "X";
-                        form.DialogResult = DialogResult.OK;
-                    });
-                    engine.Documents(document).ShowProjectProperties(editable);
-                    if (!editable) { Assert.Equal("Old", document.Title); }
-                }
+                    ProjectProperties properties = (ProjectProperties)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject;
+                    properties.Title = "Title True";
+                    properties.Subject = properties.Company = properties.Manager = properties.Description = "X";
+                    form.DialogResult = DialogResult.OK;
+                });
+                engine.Documents(document).ShowProjectProperties(true);
             }
 
             Visio.Document saved = SavedAndReopened(document);
@@ -121,8 +117,9 @@ namespace Jalteren.Tests
                 Dialogs.AnswerNext<PageListForm>(form =>
                 {
                     shownChecked = form.CheckedPageNames;
-                    form.Pages.SetItemChecked(1, true);
-                    form.Pages.SetItemChecked(2, false);
+                    CheckedListBox pages = Dialogs.Find<CheckedListBox>(form, l => true);
+                    pages.SetItemChecked(1, true);
+                    pages.SetItemChecked(2, false);
                     form.DialogResult = DialogResult.OK;
                 });
                 engine.Documents(document).ShowIncludePages();
@@ -179,9 +176,9 @@ namespace Jalteren.Tests
                 engine.ConfigureDocument(document);
                 Dialogs.AnswerNext<TemplateListForm>(form => form.DialogResult = DialogResult.Cancel);
                 engine.ConfigureDocumentFromTemplate(document);
-                Dialogs.AnswerNext<SettingsForm>(form => { ((ProjectProperties)form.Settings).Title = "New"; form.DialogResult = DialogResult.Cancel; });
+                Dialogs.AnswerNext<SettingsForm>(form => { ((ProjectProperties)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject).Title = "New"; form.DialogResult = DialogResult.Cancel; });
                 engine.Documents(document).ShowProjectProperties(true);
-                Dialogs.AnswerNext<PageListForm>(form => { form.Pages.SetItemChecked(0, false); form.DialogResult = DialogResult.Cancel; });
+                Dialogs.AnswerNext<PageListForm>(form => { Dialogs.Find<CheckedListBox>(form, l => true).SetItemChecked(0, false); form.DialogResult = DialogResult.Cancel; });
                 engine.Documents(document).ShowIncludePages();
             }
 

@@ -6,8 +6,8 @@ namespace Jalteren.QuotePixHost
 {
     /// <summary>
     /// Plays the host's part: starts the host (the Visio stand-in), loads the add-in as the host does, shows its ribbon
-    /// and the drawing's pages and shapes, and on exit saves the drawing when asked and unloads the add-in.
-    /// Usage: QuotePixHost.exe [/version:N] [/save] [drawing]
+    /// and the drawing's pages and shapes, and on exit unloads the add-in.
+    /// Usage: QuotePixHost.exe [/version:N] [drawing]
     /// </summary>
     internal static class Program
     {
@@ -16,11 +16,9 @@ namespace Jalteren.QuotePixHost
         {
             string drawing = null;
             int version = 14;
-            bool save = false;
             foreach (string arg in args)
             {
                 if (arg.StartsWith("/version:", StringComparison.OrdinalIgnoreCase)) { version = int.Parse(arg.Substring("/version:".Length)); }
-                else if (string.Equals(arg, "/save", StringComparison.OrdinalIgnoreCase)) { save = true; }
                 else { drawing = arg; }
             }
 
@@ -39,7 +37,6 @@ namespace Jalteren.QuotePixHost
                 System.Windows.Forms.Application.Run(form);
             }
 
-            if (save && visioApplication.ActiveDocument != null) { visioApplication.ActiveDocument.Save(); }
             addIn.Unload();
         }
     }

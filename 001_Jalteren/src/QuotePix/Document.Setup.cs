@@ -12,8 +12,7 @@ namespace Jalteren.QuotePix
     internal sealed partial class Document
     {
         /// <summary>
-        /// QP_ShowProjectProperties: edits the host document's title, subject, company, manager and description; when not
-        /// editable the grid is disabled (only shown) and nothing is written back.
+        /// QP_ShowProjectProperties: edits the host document's title, subject, company, manager and description.
         /// </summary>
         internal void ShowProjectProperties(bool editable)
         {
@@ -30,8 +29,7 @@ namespace Jalteren.QuotePix
             };
             using (SettingsForm form = new SettingsForm("Project Properties", properties))
             {
-                if (!editable) { foreach (Control control in form.Controls) { if (control is PropertyGrid) { control.Enabled = false; } } }
-                if (form.ShowDialog(new VisioWindowWrapper(m_visioDocument.Application)) != DialogResult.OK || !editable) { return; }
+                if (form.ShowDialog(new VisioWindowWrapper(m_visioDocument.Application)) != DialogResult.OK) { return; }
             }
 
             m_visioDocument.Title = properties.Title;

@@ -23,9 +23,6 @@ namespace Jalteren.QuotePix
             ConnectDocumentEvents();
         }
 
-        internal Visio.Document VisioDocument { get { return m_visioDocument; } }
-        internal Engine Engine { get { return m_engine; } }
-
         /// <summary>
         /// True while the licence is the expired trial: the document's jobs then change and report nothing.
         /// </summary>

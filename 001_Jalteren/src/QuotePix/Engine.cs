@@ -16,17 +16,15 @@ namespace Jalteren.QuotePix
 
         private static Engine m_singletonObject;
         private readonly IApplication m_application;
-        private readonly IAddonWindowProps m_addonWindowProps;
         private readonly bool m_followDocumentEvents;
         private readonly Dictionary<Visio.Document, Document> m_documents = new Dictionary<Visio.Document, Document>();
         private bool disposed;
 
         internal static Engine GetInstance { get { return m_singletonObject; } }
 
-        private Engine(IApplication application, IAddonWindowProps addonWindowProps, string licenseState, bool followDocumentEvents)
+        private Engine(IApplication application, string licenseState, bool followDocumentEvents)
         {
             m_application = application;
-            m_addonWindowProps = addonWindowProps;
             LicenseState = licenseState;
             m_followDocumentEvents = followDocumentEvents;
             m_singletonObject = this;
@@ -45,12 +43,11 @@ namespace Jalteren.QuotePix
         /// </summary>
         internal static Engine Create(IApplication application, IAddonWindowProps addonWindowProps, string licenseState, bool followDocumentEvents)
         {
-            return new Engine(application, addonWindowProps, licenseState, followDocumentEvents);
+            return new Engine(application, licenseState, followDocumentEvents);
         }
 
         internal string ApplicationID { get { return m_application.ApplicationID; } }
         internal Visio.Application VisioApplication { get { return m_application.VisioApplication; } }
-        internal IAddonWindowProps AddonWindowProps { get { return m_addonWindowProps; } }
         internal string LicenseState { get; set; }
         internal bool IsExpired { get { return LicenseState == QLMSupport.LicenseGuid_TrialExpired; } }
 

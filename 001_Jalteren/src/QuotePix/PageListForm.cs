@@ -27,8 +27,6 @@ namespace Jalteren.QuotePix
             DialogButtons.Add(this, "OK", "Cancel");
         }
 
-        internal CheckedListBox Pages { get { return m_pages; } }
-
         internal List<string> CheckedPageNames
         {
             get

@@ -9,8 +9,6 @@ namespace Jalteren.QuotePix
     /// </summary>
     internal sealed class SettingsForm : Form
     {
-        private readonly PropertyGrid m_grid;
-
         public SettingsForm(string caption, object settings)
         {
             Text = caption;
@@ -20,12 +18,10 @@ namespace Jalteren.QuotePix
             MinimizeBox = false;
             MaximizeBox = false;
 
-            m_grid = new PropertyGrid { Dock = DockStyle.Fill, PropertySort = PropertySort.NoSort, ToolbarVisible = false, SelectedObject = settings };
+            PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill, PropertySort = PropertySort.NoSort, ToolbarVisible = false, SelectedObject = settings };
 
-            Controls.Add(m_grid);
+            Controls.Add(grid);
             DialogButtons.Add(this, "OK", "Cancel");
         }
-
-        internal object Settings { get { return m_grid.SelectedObject; } }
     }
 }

@@ -39,8 +39,6 @@ namespace Jalteren.QuotePix
             DialogButtons.Add(this, "OK", "Cancel");
         }
 
-        internal ListBox Templates { get { return m_templates; } }
-
         internal string ChosenTemplate { get { return m_templates.SelectedIndex < 0 ? null : m_paths[m_templates.SelectedIndex]; } }
     }
 }

@@ -4,13 +4,10 @@ using System.Windows.Forms;
 namespace Jalteren.VisiHelpers.ErrorReporting
 {
     /// <summary>
-    /// Shows an error report: the caption as title, the product name, the report text (read-only, scrollable), a
-    /// button that copies the text to the clipboard, and OK.
+    /// Shows an error report: the caption as title, the product name, the report text (read-only, scrollable) and OK.
     /// </summary>
     internal sealed class ErrorReportingForm : Form
     {
-        private readonly TextBox m_reportText;
-
         public ErrorReportingForm(string caption, string productName, string text)
         {
             Text = caption;
@@ -19,20 +16,15 @@ namespace Jalteren.VisiHelpers.ErrorReporting
             StartPosition = FormStartPosition.CenterParent;
 
             Label productLabel = new Label { Text = productName, Dock = DockStyle.Top, Height = 24 };
-            m_reportText = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill, Text = text };
-            Button copyButton = new Button { Text = "Copy to clipboard", Width = 140 };
-            copyButton.Click += delegate { Clipboard.SetText(m_reportText.Text); };
+            TextBox reportText = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill, Text = text };
             Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
             buttons.Controls.Add(okButton);
-            buttons.Controls.Add(copyButton);
 
-            Controls.Add(m_reportText);
+            Controls.Add(reportText);
             Controls.Add(productLabel);
             Controls.Add(buttons);
             AcceptButton = okButton;
         }
-
-        internal string ReportText { get { return m_reportText.Text; } }
     }
 }
