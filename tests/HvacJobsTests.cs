@@ -194,15 +194,12 @@ namespace Jalteren.Tests
         private sealed class Ribbon : IRibbonUI
         {
             public void Invalidate() { }
-            public void InvalidateControl(string ControlID) { }
         }
 
         private sealed class RibbonControl : IRibbonControl
         {
             internal RibbonControl(string id) { Id = id; }
             public string Id { get; private set; }
-            public object Context { get { return null; } }
-            public string Tag { get { return string.Empty; } }
         }
     }
 }

@@ -102,15 +102,12 @@ namespace Jalteren.Tests
         {
             internal int Invalidated;
             public void Invalidate() { Invalidated++; }
-            public void InvalidateControl(string ControlID) { }
         }
 
         private sealed class RibbonControl : IRibbonControl
         {
             internal RibbonControl(string id) { Id = id; }
             public string Id { get; private set; }
-            public object Context { get { return null; } }
-            public string Tag { get { return null; } }
         }
     }
 }

@@ -155,17 +155,13 @@ namespace Jalteren.QuotePixHost
         /// <summary>Re-reads every control's state; a callback that throws leaves the control enabled, visible, not pressed.</summary>
         void IRibbonUI.Invalidate()
         {
-            foreach (RibbonControl control in m_controls) { ((IRibbonUI)this).InvalidateControl(control.Id); }
-        }
-
-        void IRibbonUI.InvalidateControl(string ControlID)
-        {
-            RibbonControl control = m_controls.Find(c => c.Id == ControlID);
-            if (control == null) { return; }
-            control.Button.Enabled = (Call(control.Callback("getEnabled"), control) as bool?) ?? true;
-            control.Button.Visible = (Call(control.Callback("getVisible"), control) as bool?) ?? true;
-            CheckBox toggle = control.Button as CheckBox;
-            if (toggle != null) { toggle.Checked = (Call(control.Callback("getPressed"), control) as bool?) ?? false; }
+            foreach (RibbonControl control in m_controls)
+            {
+                control.Button.Enabled = (Call(control.Callback("getEnabled"), control) as bool?) ?? true;
+                control.Button.Visible = (Call(control.Callback("getVisible"), control) as bool?) ?? true;
+                CheckBox toggle = control.Button as CheckBox;
+                if (toggle != null) { toggle.Checked = (Call(control.Callback("getPressed"), control) as bool?) ?? false; }
+            }
         }
 
         /// <summary>A control of the ribbon XML, as the host hands it to the callbacks.</summary>
@@ -184,8 +180,6 @@ namespace Jalteren.QuotePixHost
             }
 
             public string Id { get; private set; }
-            public object Context { get { return null; } }
-            public string Tag { get { return (string)m_element.Attribute("tag"); } }
             internal ButtonBase Button { get; private set; }
             internal string Callback(string name) { return (string)m_element.Attribute(name); }
         }

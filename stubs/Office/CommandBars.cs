@@ -8,14 +8,14 @@ namespace Microsoft.Office.Core
 {
     public enum MsoControlType { msoControlButton = 1, msoControlPopup = 10 }
     public enum MsoButtonState { msoButtonUp = 0, msoButtonDown = -1 }
-    public enum MsoButtonStyle { msoButtonAutomatic = 0, msoButtonIcon = 1, msoButtonCaption = 2, msoButtonIconAndCaption = 3 }
-    public enum MsoBarPosition { msoBarLeft = 0, msoBarTop = 1, msoBarRight = 2, msoBarBottom = 3, msoBarFloating = 4 }
+    public enum MsoButtonStyle { msoButtonIcon = 1 }
+    public enum MsoBarPosition { msoBarTop = 1 }
     [Flags]
     public enum MsoBarProtection { msoBarNoProtection = 0, msoBarNoCustomize = 1 }
 
     public delegate void _CommandBarButtonEvents_ClickEventHandler(CommandBarButton Ctrl, ref bool CancelDefault);
 
-    public class CommandBars : IEnumerable
+    public class CommandBars
     {
         private readonly List<CommandBar> m_bars = new List<CommandBar>();
 
@@ -23,8 +23,6 @@ namespace Microsoft.Office.Core
         {
             m_bars.Add(new CommandBar(this, "Menu Bar"));
         }
-
-        public int Count { get { return m_bars.Count; } }
 
         /// <summary>A bar by name (or 1-based index); an unknown name throws, as the host does.</summary>
         public CommandBar this[object index]
@@ -77,8 +75,6 @@ namespace Microsoft.Office.Core
             foreach (CommandBar bar in m_bars) { bar.Controls.Collect(type, tag, found, true); }
             return found;
         }
-
-        public IEnumerator GetEnumerator() { return m_bars.GetEnumerator(); }
     }
 
     public class CommandBar

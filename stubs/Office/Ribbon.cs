@@ -9,13 +9,10 @@ namespace Microsoft.Office.Core
     public interface IRibbonUI
     {
         void Invalidate();
-        void InvalidateControl(string ControlID);
     }
 
     public interface IRibbonControl
     {
         string Id { get; }
-        object Context { get; }
-        string Tag { get; }
     }
 }

@@ -2,16 +2,13 @@
 // licence it reports is always the expired trial with no time left. No key, setting or date passes it.
 namespace QlmLicenseLib
 {
-    public enum ELicenseStatus { EKeyInvalid = 0, EKeyExpired = 1, EKeyValid = 2 }
+    public enum ELicenseStatus { EKeyInvalid = 0, EKeyValid = 2 }
 
     public class QlmLicense
     {
         public QlmLicense(int licenseModel, string productName, int majorVersion, int minorVersion, string productFamily, string productGuid, string encryptionKey)
         {
-            ProductName = productName;
         }
-
-        public string ProductName { get; private set; }
 
         /// <summary>Checks a key; every key is refused.</summary>
         public ELicenseStatus ValidateLicense(string licenseKey)

@@ -49,7 +49,6 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public abstract class RibbonCollectionBase
     {
-        protected RibbonCollectionBase(RibbonFactory factory) { Factory = factory; }
-        protected RibbonFactory Factory { get; private set; }
+        protected RibbonCollectionBase(RibbonFactory factory) { }
     }
 }

@@ -2,7 +2,7 @@
 // the installer calls a post-deployment action with the add-in's folder and what it is doing.
 namespace Microsoft.VisualStudio.Tools.Applications.Deployment
 {
-    public enum AddInInstallationStatus { InitialInstall, UpgradeInstall, Uninstall, Rollback }
+    public enum AddInInstallationStatus { InitialInstall, UpgradeInstall, Uninstall }
 
     public interface IAddInPostDeploymentAction
     {

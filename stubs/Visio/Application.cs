@@ -38,7 +38,6 @@ namespace Microsoft.Office.Interop.Visio
         public event EApplication_CellChangedEventHandler CellChanged;
         public event EApplication_EnterScopeEventHandler EnterScope;
         public event EApplication_VisioIsIdleEventHandler VisioIsIdle;
-        public event EApplication_NoEventsPendingEventHandler NoEventsPending;
         public event EApplication_AppObjActivatedEventHandler AppObjActivated;
         public event EApplication_WindowEventHandler WindowActivated;
         public event EApplication_WindowEventHandler WindowChanged;
@@ -59,7 +58,6 @@ namespace Microsoft.Office.Interop.Visio
 
         /// <summary>The context of the marker being raised (visEvtIdMostRecent).</summary>
         public string get_EventInfo(int eventSequenceNumber) { return m_eventInfo; }
-        public string EventInfo { get { return m_eventInfo; } }
 
         public int BeginUndoScope(string bstrUndoScopeName)
         {
@@ -85,7 +83,6 @@ namespace Microsoft.Office.Interop.Visio
                 m_eventInfo = string.Empty;
             }
             if (VisioIsIdle != null) { VisioIsIdle(this); }
-            if (NoEventsPending != null) { NoEventsPending(this); }
         }
 
         /// <summary>The host's command scope around a command such as Duplicate Page.</summary>

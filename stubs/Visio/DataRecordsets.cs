@@ -24,7 +24,7 @@ namespace Microsoft.Office.Interop.Visio
 
         internal DataRecordset Add(int id, string name, string[] columns)
         {
-            DataRecordset recordset = new DataRecordset(Document, id, name, columns);
+            DataRecordset recordset = new DataRecordset(id, name, columns);
             m_recordsets.Add(recordset);
             return recordset;
         }
@@ -36,15 +36,13 @@ namespace Microsoft.Office.Interop.Visio
     {
         private readonly List<string[]> m_rows = new List<string[]>();
 
-        internal DataRecordset(Document document, int id, string name, string[] columns)
+        internal DataRecordset(int id, string name, string[] columns)
         {
-            Document = document;
             ID = id;
             Name = name;
             ColumnNames = columns;
         }
 
-        public Document Document { get; private set; }
         public int ID { get; private set; }
         public string Name { get; set; }
         /// <summary>Seconds between refreshes; 0 for none.</summary>

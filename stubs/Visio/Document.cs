@@ -14,7 +14,6 @@ namespace Microsoft.Office.Interop.Visio
 
         internal Documents(Application application) { m_application = application; }
 
-        public Application Application { get { return m_application; } }
         public short Count { get { return (short)m_documents.Count; } }
         /// <summary>1-based index or name.</summary>
         public Document this[object index]
@@ -65,14 +64,12 @@ namespace Microsoft.Office.Interop.Visio
 
     public partial class Document
     {
-        private static int s_nextID;
         private string m_fullName;
 
         internal Document(Application application, string name)
         {
             Application = application;
             Name = name;
-            ID = ++s_nextID;
             Pages = new Pages(this);
             DocumentSheet = new Shape(this, null, 0);
             DataRecordsets = new DataRecordsets(this);
@@ -80,7 +77,6 @@ namespace Microsoft.Office.Interop.Visio
         }
 
         public Application Application { get; private set; }
-        public int ID { get; private set; }
         public string Name { get; private set; }
         /// <summary>The folder of a saved drawing, with a trailing separator; empty before it is saved.</summary>
         public string Path { get { return m_fullName == null ? string.Empty : System.IO.Path.GetDirectoryName(m_fullName) + System.IO.Path.DirectorySeparatorChar; } }
@@ -107,12 +103,6 @@ namespace Microsoft.Office.Interop.Visio
             DrawingFile.Save(this, fullName);
             SetFullName(fullName);
             Saved = true;
-        }
-
-        public void Save()
-        {
-            if (m_fullName == null) { throw new InvalidOperationException("The document has not been saved yet; use SaveAs."); }
-            SaveAs(m_fullName);
         }
 
         public void Close()
@@ -171,7 +161,6 @@ namespace Microsoft.Office.Interop.Visio
         }
 
         internal int IndexOf(Page page) { return m_pages.IndexOf(page) + 1; }
-        internal void Remove(Page page) { m_pages.Remove(page); Document.Saved = false; }
 
         public IEnumerator GetEnumerator() { return new List<Page>(m_pages).GetEnumerator(); }
     }
@@ -193,16 +182,10 @@ namespace Microsoft.Office.Interop.Visio
         public Application Application { get { return Document.Application; } }
         public int ID { get; private set; }
         public string Name { get { return m_name ?? "Page-" + Index; } set { m_name = value; Document.Saved = false; } }
-        public string NameU { get { return Name; } set { Name = value; } }
+        public string NameU { get { return Name; } }
         public short Index { get { return (short)Document.Pages.IndexOf(this); } }
         public Shapes Shapes { get; private set; }
         public Shape PageSheet { get; private set; }
-
-        public void Delete(short fRenumberPages)
-        {
-            foreach (Shape shape in Shapes) { shape.Delete(); }
-            Document.Pages.Remove(this);
-        }
 
         /// <summary>Draws a two-dimensional box.</summary>
         public Shape DrawRectangle(double x1, double y1, double x2, double y2)
@@ -248,7 +231,6 @@ namespace Microsoft.Office.Interop.Visio
 
         internal Windows(Application application) { m_application = application; }
 
-        public Application Application { get { return m_application; } }
         public short Count { get { return (short)m_windows.Count; } }
         public Window this[short index] { get { return m_windows[index - 1]; } }
 
@@ -283,13 +265,12 @@ namespace Microsoft.Office.Interop.Visio
             Application = application;
             Document = document;
             m_page = document.Pages.Count > 0 ? document.Pages[1] : null;
-            Selection = new Selection(this);
+            Selection = new Selection();
         }
 
         public Application Application { get; private set; }
         public Document Document { get; private set; }
         public Selection Selection { get; private set; }
-        public VisWinTypes Type { get { return VisWinTypes.visDrawing; } }
 
         /// <summary>The page shown; set it to a page object or a page name.</summary>
         public object Page
@@ -307,9 +288,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public void Select(object SheetObject, short SelectAction)
         {
-            if (SelectAction == (short)VisSelectArgs.visDeselectAll) { Selection.Clear(); }
-            else if (SelectAction == (short)VisSelectArgs.visDeselect) { Selection.Remove((Shape)SheetObject); }
-            else { Selection.Add((Shape)SheetObject); }
+            Selection.Add((Shape)SheetObject);
             Application.OnSelectionChanged(this);
         }
 
@@ -324,9 +303,8 @@ namespace Microsoft.Office.Interop.Visio
     {
         private readonly List<Shape> m_shapes = new List<Shape>();
 
-        internal Selection(Window window) { Window = window; }
+        internal Selection() { }
 
-        public Window Window { get; private set; }
         public int Count { get { return m_shapes.Count; } }
         public int IterationMode { get; set; }
         public Shape this[int index] { get { return m_shapes[index - 1]; } }

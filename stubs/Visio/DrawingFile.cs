@@ -1,5 +1,5 @@
 // Stand-in for the host's type library (Microsoft.Office.Interop.Visio): the stand-in's own drawing file format, read by
-// Documents.Add/Open and written by Document.SaveAs/Save. It is plain XML:
+// Documents.Add/Open and written by Document.SaveAs. It is plain XML:
 //
 // <Drawing Title=".." Subject=".." Company=".." Manager=".." Description="..">
 //   <DocumentSheet> <Cell N="User.Application" F="&quot;quotepix&quot;" /> ... </DocumentSheet>

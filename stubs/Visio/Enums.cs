@@ -9,16 +9,15 @@ namespace Microsoft.Office.Interop.Visio
     }
     public enum VisEventCodes { visEvtIdMostRecent = 0x1000 }
     public enum VisSelectionIteration { visSelModeSkipSub = 1024 }
-    public enum VisSelectArgs : short { visDeselect = 1, visSelect = 2, visDeselectAll = 256 }
-    public enum VisWinTypes { visDrawing = 1, visAnchorBarAddon = 6 }
-    public enum VisWindowStates { visWSNone = 0, visWSFloating = 1 }
+    public enum VisSelectArgs : short { visSelect = 2 }
+    public enum VisWinTypes { visAnchorBarAddon = 6 }
+    public enum VisWindowStates { visWSFloating = 1 }
     public enum VisUICmds { visCmdDuplicatePage = 2383 }
 
     public delegate void EApplication_MarkerEventEventHandler(Application app, int SequenceNum, string ContextString);
     public delegate void EApplication_CellChangedEventHandler(Cell Cell);
     public delegate void EApplication_EnterScopeEventHandler(Application app, int nScopeID, string bstrDescription);
     public delegate void EApplication_VisioIsIdleEventHandler(Application app);
-    public delegate void EApplication_NoEventsPendingEventHandler(Application app);
     public delegate void EApplication_AppObjActivatedEventHandler(Application app);
     public delegate void EApplication_WindowEventHandler(Window Window);
     public delegate void EApplication_DocumentEventHandler(Document doc);

@@ -95,7 +95,7 @@ namespace Microsoft.Office.Interop.Visio
         public Page ContainingPage { get; private set; }
         public int ID { get; private set; }
         public string NameU { get; set; }
-        public string Name { get { return NameU; } set { NameU = value; } }
+        public string Name { get { return NameU; } }
         /// <summary>Non-zero for a one-dimensional shape (a line or connector).</summary>
         public short OneD { get; set; }
         public Shapes Shapes { get; private set; }
@@ -119,7 +119,6 @@ namespace Microsoft.Office.Interop.Visio
             SetNumber("PinY", (y1 + y2) / 2);
             SetNumber("Width", Math.Abs(x2 - x1));
             SetNumber("Height", Math.Abs(y2 - y1));
-            if (OneD != 0) { SetNumber("BeginX", x1); SetNumber("BeginY", y1); SetNumber("EndX", x2); SetNumber("EndY", y2); }
         }
 
         private void SetNumber(string name, double value) { get_CellsU(name).FormulaU = value.ToString(CultureInfo.InvariantCulture); }
@@ -275,7 +274,6 @@ namespace Microsoft.Office.Interop.Visio
         internal Row Row { get; private set; }
         internal string Column { get; private set; }
 
-        public Shape Shape { get { return Row.Shape; } }
         public Document Document { get { return Row.Shape.Document; } }
         public Application Application { get { return Document.Application; } }
         public Row ContainingRow { get { return Row; } }
