@@ -4,7 +4,7 @@ namespace Microsoft.Office.Interop.Visio
 {
     public enum VisSectionIndices : short
     {
-        visSectionObject = 1, visSectionCharacter = 3, visSectionAction = 240, visSectionUser = 242, visSectionProp = 243,
+        visSectionObject = 1, visSectionAction = 240, visSectionUser = 242, visSectionProp = 243,
         visSectionHyperlink = 244, visSectionSmartTag = 247
     }
     public enum VisEventCodes { visEvtIdMostRecent = 0x1000 }

@@ -87,7 +87,6 @@ namespace Microsoft.Office.Interop.Visio
             ContainingPage = page;
             ID = id;
             m_objectRow = new Row(this, (short)VisSectionIndices.visSectionObject, 0, string.Empty);
-            Shapes = new Shapes(page);
         }
 
         public Document Document { get; private set; }
@@ -98,7 +97,6 @@ namespace Microsoft.Office.Interop.Visio
         public string Name { get { return NameU; } }
         /// <summary>Non-zero for a one-dimensional shape (a line or connector).</summary>
         public short OneD { get; set; }
-        public Shapes Shapes { get; private set; }
         public string Text { get { return m_text; } set { m_text = value ?? string.Empty; Document.Saved = false; } }
         public bool Deleted { get; private set; }
 
@@ -149,12 +147,6 @@ namespace Microsoft.Office.Interop.Visio
             rows.RemoveAt(Row);
             for (short i = 0; i < rows.Count; i++) { rows[i].Index = i; }
             Document.Saved = false;
-        }
-
-        public Cell get_CellsSRC(short Section, short Row, short Column)
-        {
-            if (Section == (short)VisSectionIndices.visSectionObject) { return m_objectRow.GetCell("Cell" + Row + "_" + Column, true); }
-            return Rows(Section)[Row].GetCell(Columns(Section)[Column], true);
         }
 
         public short get_CellExistsU(string localeIndependentCellName, short fExistsLocally)
