@@ -21,8 +21,11 @@ namespace Jalteren.Tests
             UserSettings.obj = UserSettings.Load(file);
             try
             {
-                ShowOptions(true, false, DialogResult.OK);
-                ShowOptions(false, true, DialogResult.Cancel);
+                using (AddIn addIn = new AddIn(new Visio.Application()))
+                {
+                    ShowOptions(addIn, true, false, DialogResult.OK);
+                    ShowOptions(addIn, false, true, DialogResult.Cancel);
+                }
 
                 UserSettings reloaded = UserSettings.Load(file);
                 Assert.True(reloaded.DisplayStatusWindowDefault);
@@ -38,7 +41,7 @@ namespace Jalteren.Tests
             try { throw new InvalidOperationException("The report must show this"); }
             catch (Exception ex) { error = ex; }
             string text = null;
-            Dialogs.AnswerNext<ErrorReportingForm>(form => { text = Dialogs.Find<TextBox>(form, t => true).Text; form.DialogResult = DialogResult.OK; });
+            Dialogs.AnswerNext<ErrorReportingForm>(form => { text = Dialogs.Find<TextBox>(form, box => true).Text; form.DialogResult = DialogResult.OK; });
 
             ExceptionFunctions.HandleError("QuotePix", "QuotePix", error);
 
@@ -63,7 +66,8 @@ namespace Jalteren.Tests
             Assert.False(Directory.Exists(templates));
         }
 
-        private static void ShowOptions(bool displayStatusWindow, bool displaySmartTags, DialogResult answer)
+        /// <summary>What the Options handler does after its licence check, with the dialog answered.</summary>
+        private static void ShowOptions(AddIn addIn, bool displayStatusWindow, bool displaySmartTags, DialogResult answer)
         {
             Dialogs.AnswerNext<OptionsForm>(form =>
             {
@@ -71,7 +75,7 @@ namespace Jalteren.Tests
                 Dialogs.Find<CheckBox>(form, box => box.Text.Contains("smart tags")).Checked = displaySmartTags;
                 form.DialogResult = answer;
             });
-            using (OptionsForm form = new OptionsForm()) { form.ShowDialog(); }
+            using (OptionsForm form = new OptionsForm()) { form.ShowDialog(new VisioWindowWrapper(addIn.Host)); }
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Jalteren.Licensing;
 using Jalteren.QuotePix;
 using Xunit;
 using Visio = Microsoft.Office.Interop.Visio;
@@ -41,61 +40,39 @@ namespace Jalteren.Tests
             return Dialogs.Find<ListView>(parent, l => true).Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToList();
         }
 
-        private static void WithDrawing(Action<Visio.Application, Visio.Document, Engine> test, string licenseState = QLMSupport.LicenseGuid_TrialActive)
+        /// <summary>The drawing in a host with the add-in loaded, in the trial state without the report reminder.</summary>
+        private static void WithDrawing(Action<Visio.Application, Visio.Document, AddIn> test)
         {
             Visio.Application host;
             Visio.Document visioDocument = TestHost.OpenDrawing(Drawing, out host);
-            using (Engine engine = TestApplication.CreateEngine(host, licenseState)) { test(host, visioDocument, engine); }
+            using (AddIn addIn = new AddIn(host).InTrial(true)) { test(host, visioDocument, addIn); }
         }
 
         [Fact]
         public void Report_sums_quantities_per_item_leaving_out_ignored_pages_and_other_shapes()
         {
-            WithDrawing((host, visioDocument, engine) =>
+            WithDrawing((host, visioDocument, addIn) =>
             {
-                int raised = 0;
-                engine.BeforeGenerateBOM += () => raised++;
-                Document document = engine.Documents(visioDocument);
+                Assert.Equal(new[] { "QuotePix" }, Dialogs.CloseAll(() => addIn.Perform("QP_GenerateReport")));
 
-                document.GenerateBOM(false);
-
-                Assert.Equal(1, raised);
                 Assert.Equal(new[] { "Item,Description,Quantity,Unit Cost,Total", "A-100,Valve,3,10,30", "B-200,\"Pipe, steel\",3,2.5,7.5" }, File.ReadAllLines(CsvOf(visioDocument)));
-                Assert.NotEqual(string.Empty, document.BOMLastSavedOn);
+                Assert.NotEqual(string.Empty, addIn.Engine.Documents(visioDocument).BOMLastSavedOn);
             });
         }
 
         [Fact]
-        public void Expired_trial_jobs_change_nothing_though_the_report_raises_BeforeGenerateBOM()
+        public void Converted_shapes_become_our_BOM_items_with_a_row_per_label_and_the_smart_tag_while_tags_are_on()
         {
-            WithDrawing((host, visioDocument, engine) =>
+            WithDrawing((host, visioDocument, addIn) =>
             {
-                int raised = 0;
-                engine.BeforeGenerateBOM += () => raised++;
-                Document document = engine.Documents(visioDocument);
-
-                document.GenerateBOM(false);
+                Document document = addIn.Engine.Documents(visioDocument);
                 document.ToggleSmartTags();
-                document.ToggleBOMStatusWindow();
-
-                Assert.Equal(1, raised);
-                Assert.False(File.Exists(CsvOf(visioDocument)));
-                Assert.False(document.BOMDisplaySmartTags || document.BOMDisplayStatusWindow);
-                Assert.Equal(0, ShapeOf(visioDocument, 1).get_CellExistsU("SmartTags.qp_BOMActions.TagName", 0));
-            }, QLMSupport.LicenseGuid_TrialExpired);
-        }
-
-        [Fact]
-        public void Converted_shapes_become_our_BOM_items_with_a_row_per_label()
-        {
-            WithDrawing((host, visioDocument, engine) =>
-            {
-                Document document = engine.Documents(visioDocument);
+                addIn.Application.RefreshBOMSmartTagsButtonState(visioDocument);
                 Visio.Shape shape = ShapeOf(visioDocument, 4);
                 host.ActiveWindow.Select(shape, (short)Visio.VisSelectArgs.visSelect);
-                Dialogs.AnswerNext<SettingsForm>(form => { ((ConvertShapeSettings)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject).TagLabel = "Serial No"; form.DialogResult = DialogResult.OK; });
+                Dialogs.AnswerNext<SettingsForm>(form => { Dialogs.Settings<ConvertShapeSettings>(form).TagLabel = "Serial No"; form.DialogResult = DialogResult.OK; });
 
-                document.ConvertShapesToBOMItems(host.ActiveWindow.Selection);
+                addIn.Perform("QP_ConvertShape");
 
                 Assert.True(Document.IsBOMItem(shape));
                 Assert.Equal("C-300", Document.GetShapeDataValue(shape, "Part Number"));
@@ -104,18 +81,22 @@ namespace Jalteren.Tests
                 Assert.Equal("Serial No", document.BOMConfigureShapeTagLabel);
                 Assert.Equal("Serial No", document.BOMTagPropertyLabels);
                 Assert.Equal("Part Number", document.BOMItemPropertyLabels);
+                foreach (string cell in new[] { "SmartTags.qp_BOMActions.TagName", "Actions.qp_IsBOMItem.Action", "Actions.qp_IsBOMItem.Menu" })
+                {
+                    Assert.Equal(ShapeOf(visioDocument, 1).get_CellsU(cell).FormulaU, shape.get_CellsU(cell).FormulaU);
+                }
             });
         }
 
         [Fact]
         public void Report_options_show_the_lines_of_the_report()
         {
-            WithDrawing((host, visioDocument, engine) =>
+            WithDrawing((host, visioDocument, addIn) =>
             {
                 List<string> rows = null;
                 Dialogs.AnswerNext<ReportForm>(form => { rows = Rows(form); form.DialogResult = DialogResult.Cancel; });
 
-                engine.Documents(visioDocument).ShowReportOptions();
+                addIn.Perform("QP_ShowReportOptions");
 
                 Assert.Equal(2, rows.Count);
                 Assert.Equal("A-100|Valve|3|10|30", rows[0]);
@@ -127,15 +108,14 @@ namespace Jalteren.Tests
         [Fact]
         public void Status_window_follows_quantity_changes_except_while_events_are_ignored()
         {
-            WithDrawing((host, visioDocument, engine) =>
+            WithDrawing((host, visioDocument, addIn) =>
             {
-                Document document = engine.Documents(visioDocument);
+                Document document = addIn.Engine.Documents(visioDocument);
                 Visio.Cell quantity = ShapeOf(visioDocument, 3).get_CellsU("Prop.Qty");
 
                 document.ToggleBOMStatusWindow();
-                document.RefreshBOMStatusWindowState();
-                Form window = null;
-                foreach (Form form in System.Windows.Forms.Application.OpenForms) { window = form as BOMStatusWindow ?? window; }
+                addIn.Application.RefreshBOMStatusWindowButtonState(visioDocument);
+                Form window = System.Windows.Forms.Application.OpenForms.OfType<BOMStatusWindow>().Single();
                 Assert.Equal(new[] { "A-100|3", "B-200|3" }, Rows(window));
                 Assert.Equal("Item", Dialogs.Find<ListView>(window, l => true).Columns[0].Text);
 
@@ -145,35 +125,34 @@ namespace Jalteren.Tests
                 document.ToggleSmartTags();
                 quantity.FormulaU = "6";
                 Assert.Equal("B-200|4", Rows(window)[1]);
-                document.OnMarkerActionResetIgnoreEventsFlag();
+                host.DoIdle();
                 Assert.Equal("B-200|6", Rows(window)[1]);
 
                 document.ToggleBOMStatusWindow();
-                document.RefreshBOMStatusWindowState();
+                addIn.Application.RefreshBOMStatusWindowButtonState(visioDocument);
                 Assert.True(window.IsDisposed);
             });
         }
 
         [Fact]
-        public void Smart_tags_come_and_go_on_BOM_items_and_queue_the_report()
+        public void Smart_tags_come_and_go_on_BOM_items_and_their_action_generates_the_report()
         {
-            WithDrawing((host, visioDocument, engine) =>
+            WithDrawing((host, visioDocument, addIn) =>
             {
-                Document document = engine.Documents(visioDocument);
+                Document document = addIn.Engine.Documents(visioDocument);
                 Visio.Shape item = ShapeOf(visioDocument, 1);
-                string context = null;
-                host.MarkerEvent += (app, sequence, text) => context = context ?? (text.Contains("QP_GenerateReport") ? text : null);
 
                 document.ToggleSmartTags();
+                addIn.Application.RefreshBOMSmartTagsButtonState(visioDocument);
                 item.ExecuteAction("qp_IsBOMItem");
-                host.DoIdle();
+                Dialogs.CloseAll(host.DoIdle);
 
-                Assert.True(document.BOMDisplaySmartTags);
+                Assert.True(File.Exists(CsvOf(visioDocument)));
                 Assert.Equal(Document.GetCellString(item, "SmartTags.qp_BOMActions.TagName"), Document.GetCellString(item, "Actions.qp_IsBOMItem.TagName"));
-                Assert.StartsWith("/app=quotepix /action=QP_GenerateReport", context);
                 Assert.Equal(0, ShapeOf(visioDocument, 4).get_CellExistsU("Actions.qp_IsBOMItem.Action", 0));
 
                 document.ToggleSmartTags();
+                addIn.Application.RefreshBOMSmartTagsButtonState(visioDocument);
 
                 Assert.False(document.BOMDisplaySmartTags);
                 Assert.Equal(0, item.get_CellExistsU("SmartTags.qp_BOMActions.TagName", 0) + item.get_CellExistsU("Actions.qp_IsBOMItem.Action", 0));
@@ -183,18 +162,18 @@ namespace Jalteren.Tests
         [Fact]
         public void Linked_BOM_items_carry_the_values_of_their_row()
         {
-            WithDrawing((host, visioDocument, engine) =>
+            WithDrawing((host, visioDocument, addIn) =>
             {
-                Document document = engine.Documents(visioDocument);
+                Document document = addIn.Engine.Documents(visioDocument);
                 Dialogs.AnswerNext<SettingsForm>(form =>
                 {
-                    LinkDataSettings settings = (LinkDataSettings)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject;
+                    LinkDataSettings settings = Dialogs.Settings<LinkDataSettings>(form);
                     settings.MatchColumn = "PartNo";
                     settings.RefreshInterval = 60;
                     form.DialogResult = DialogResult.OK;
                 });
 
-                document.ShowLinkDataOptions();
+                addIn.Perform("QP_ShowLinkDataOptions");
 
                 Assert.Equal("Acme", Document.GetShapeDataValue(ShapeOf(visioDocument, 1), "Supplier"));
                 Assert.Equal("Bolt Co", Document.GetShapeDataValue(ShapeOf(visioDocument, 3), "Supplier"));

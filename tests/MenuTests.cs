@@ -1,13 +1,11 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Jalteren.Licensing;
 using Jalteren.QuotePix;
 using Jalteren.VisiHelpers.MSVisio.CommandBars;
 using Microsoft.Office.Core;
 using Xunit;
 using Visio = Microsoft.Office.Interop.Visio;
-using QuotePixApplication = Jalteren.QuotePix.Application;
 
 namespace Jalteren.Tests
 {
@@ -18,15 +16,14 @@ namespace Jalteren.Tests
     public class MenuTests : IDisposable
     {
         private readonly Visio.Application m_host = new Visio.Application();
-        private readonly QuotePixApplication m_application;
+        private readonly AddIn m_addIn;
         private readonly UIBuilder m_builder;
         private readonly CommandBarPopup m_menu;
         private readonly CommandBar m_toolbar;
 
         public MenuTests()
         {
-            Dialogs.AnswerNext<LicenseTrialPeriodForm>(form => form.Close());
-            m_application = QuotePixApplication.Create(m_host, "quotepix");
+            m_addIn = new AddIn(m_host);
             m_builder = new UIBuilder(m_host);
             CommandBars bars = (CommandBars)m_host.CommandBars;
             m_menu = (CommandBarPopup)bars["Menu Bar"].Controls.Add(MsoControlType.msoControlPopup, Type.Missing, Type.Missing, Type.Missing, true);
@@ -36,7 +33,7 @@ namespace Jalteren.Tests
         public void Dispose()
         {
             m_builder.Dispose();
-            m_application.Dispose();
+            m_addIn.Dispose();
         }
 
         private VisiCommandBarButton AddMenuItem(string action, bool enabled, ButtonEnabled enabledState, bool isOurs, bool isOursValue)
@@ -106,7 +103,7 @@ namespace Jalteren.Tests
         public void SetState_presses_every_copy_of_a_toggle_button()
         {
             VisiCommandBarButton menuItem = AddMenuItem("QP_ToggleSmartTags", false, ButtonEnabled.DocumentActiveLicensed, true, true);
-            m_application.Application_BOMDisplaySmartTagsButtonStateChanged += menuItem.SetState;
+            m_addIn.Application.Application_BOMDisplaySmartTagsButtonStateChanged += menuItem.SetState;
             m_builder.AddToolbarItem(m_toolbar, MsoButtonStyle.msoButtonIcon, "Smart tags", "tip", false, false, "QP_ToggleSmartTags", ButtonEnabled.DocumentActive, true, true, IsOursParent.Document, true);
             OpenOurDrawing("<Cell N='User.qp_DisplaySmartTags' F='TRUE'/>");
 

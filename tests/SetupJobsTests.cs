@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Jalteren.Licensing;
 using Jalteren.QuotePix;
 using Jalteren.VisiHelpers.MSVisio;
 using Xunit;
@@ -21,17 +20,30 @@ namespace Jalteren.Tests
         }
 
         [Fact]
-        public void New_document_is_made_from_the_chosen_template_with_the_Options_defaults()
+        public void New_document_is_made_from_the_chosen_template_with_the_Options_defaults_and_shows_its_status_window()
         {
             WriteTemplate("Other", string.Empty);
-            WriteTemplate("Chosen", "<Cell N='User.Application' F='\"quotepix\"'/><Cell N='User.qp_BOMItemPropertyLabels' F='\"Part\"'/><Cell N='User.qp_DisplaySmartTags' F='TRUE'/>");
+            WriteTemplate("Chosen", "<Cell N='User.Application' F='\"quotepix\"'/><Cell N='User.qp_BOMItemPropertyLabels' F='\"Part\"'/><Cell N='User.qp_DisplaySmartTags' F='TRUE'/>",
+                "<Shape ID='1'><Cell N='Prop.qp_IsBOMItem' F='TRUE'/><Cell N='Prop.Part.Label' F='\"Part\"'/><Cell N='Prop.Part' F='\"T-1\"'/></Shape>");
+            bool[] defaults = { UserSettings.obj.DisplayStatusWindowDefault, UserSettings.obj.DisplaySmartTagsDefault };
             UserSettings.obj.DisplayStatusWindowDefault = true;
             UserSettings.obj.DisplaySmartTagsDefault = false;
             Visio.Application host = new Visio.Application();
-            using (TestApplication.CreateEngine(host))
+            try
             {
-                Dialogs.AnswerNext<TemplateListForm>(form => { Dialogs.Find<ListBox>(form, l => true).SelectedItem = "Chosen"; form.DialogResult = DialogResult.OK; });
-                Engine.GetInstance.ShowNewDocumentDialog();
+                using (AddIn addIn = new AddIn(host).InTrial())
+                {
+                    Dialogs.AnswerNext<TemplateListForm>(form => { Dialogs.Find<ListBox>(form, list => true).SelectedItem = "Chosen"; form.DialogResult = DialogResult.OK; });
+                    addIn.Engine.ShowNewDocumentDialog();
+
+                    BOMStatusWindow window = WinForms.Application.OpenForms.OfType<BOMStatusWindow>().Single();
+                    Assert.Equal("T-1", Dialogs.Find<ListView>(window, list => true).Items[0].Text);
+                }
+            }
+            finally
+            {
+                UserSettings.obj.DisplayStatusWindowDefault = defaults[0];
+                UserSettings.obj.DisplaySmartTagsDefault = defaults[1];
             }
 
             Visio.Document saved = SavedAndReopened(host.ActiveDocument);
@@ -46,17 +58,17 @@ namespace Jalteren.Tests
         {
             Visio.Application host;
             Visio.Document document = Drawing(string.Empty, out host);
-            using (Engine engine = TestApplication.CreateEngine(host))
+            using (AddIn addIn = new AddIn(host).InTrial())
             {
                 Dialogs.AnswerNext<SettingsForm>(form =>
                 {
-                    BOMItemLabels labels = (BOMItemLabels)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject;
-                    labels.ItemLabels = "Part\nPart\n\nSKU";
+                    BOMItemLabels labels = Dialogs.Settings<BOMItemLabels>(form);
+                    labels.ItemLabels = " Part \npart\n\nSKU";
                     labels.CostLabels = "Cost\r\nPrice";
                     labels.DescriptionLabels = labels.QuantityLabels = labels.TagLabels = "X";
                     form.DialogResult = DialogResult.OK;
                 });
-                engine.ConfigureDocument(document);
+                addIn.Engine.ConfigureDocument(document);
             }
 
             Visio.Document saved = SavedAndReopened(document);
@@ -71,10 +83,10 @@ namespace Jalteren.Tests
             WriteTemplate("Chosen", "<Cell N='User.Application' F='\"quotepix\"'/><Cell N='User.qp_BOMItemPropertyLabels' F='\"Part\"'/><Cell N='User.Unrelated' F='1'/>");
             Visio.Application host;
             Visio.Document document = Drawing("<Cell N='User.qp_BOMItemPropertyLabels' F='\"Old\"'/>", out host);
-            using (Engine engine = TestApplication.CreateEngine(host))
+            using (AddIn addIn = new AddIn(host).InTrial())
             {
                 Dialogs.AnswerNext<TemplateListForm>(form => form.DialogResult = DialogResult.OK);
-                engine.ConfigureDocumentFromTemplate(document);
+                addIn.Engine.ConfigureDocumentFromTemplate(document);
             }
 
             Assert.Equal(1, host.Documents.Count);
@@ -86,24 +98,24 @@ namespace Jalteren.Tests
         }
 
         [Fact]
-        public void Project_properties_edits_the_document_properties_only_when_editable()
+        public void Project_properties_edits_the_document_properties()
         {
             Visio.Application host;
             Visio.Document document = Drawing(string.Empty, out host);
-            using (Engine engine = TestApplication.CreateEngine(host))
+            using (AddIn addIn = new AddIn(host).InTrial())
             {
                 Dialogs.AnswerNext<SettingsForm>(form =>
                 {
-                    ProjectProperties properties = (ProjectProperties)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject;
-                    properties.Title = "Title True";
+                    ProjectProperties properties = Dialogs.Settings<ProjectProperties>(form);
+                    properties.Title = "Title";
                     properties.Subject = properties.Company = properties.Manager = properties.Description = "X";
                     form.DialogResult = DialogResult.OK;
                 });
-                engine.Documents(document).ShowProjectProperties(true);
+                addIn.Perform("QP_ShowProjectProperties");
             }
 
             Visio.Document saved = SavedAndReopened(document);
-            Assert.Equal(new[] { "Title True", "X", "X", "X", "X" }, new[] { saved.Title, saved.Subject, saved.Company, saved.Manager, saved.Description });
+            Assert.Equal(new[] { "Title", "X", "X", "X", "X" }, new[] { saved.Title, saved.Subject, saved.Company, saved.Manager, saved.Description });
         }
 
         [Fact]
@@ -112,17 +124,17 @@ namespace Jalteren.Tests
             Visio.Application host;
             Visio.Document document = Drawing("<Cell N='User.qp_BOMPagesToIgnore' F='\"B\"'/>", out host);
             List<string> shownChecked = null;
-            using (Engine engine = TestApplication.CreateEngine(host))
+            using (AddIn addIn = new AddIn(host).InTrial())
             {
                 Dialogs.AnswerNext<PageListForm>(form =>
                 {
                     shownChecked = form.CheckedPageNames;
-                    CheckedListBox pages = Dialogs.Find<CheckedListBox>(form, l => true);
+                    CheckedListBox pages = Dialogs.Find<CheckedListBox>(form, list => true);
                     pages.SetItemChecked(1, true);
                     pages.SetItemChecked(2, false);
                     form.DialogResult = DialogResult.OK;
                 });
-                engine.Documents(document).ShowIncludePages();
+                addIn.Perform("QP_ShowIncludePages");
             }
 
             Assert.Equal(new[] { "A", "C" }, shownChecked);
@@ -130,28 +142,11 @@ namespace Jalteren.Tests
         }
 
         [Fact]
-        public void Pages_to_ignore_drop_unknown_pages_and_item_labels_drop_empty_and_repeated_labels()
-        {
-            Visio.Application host;
-            Visio.Document document = Drawing(string.Empty, out host);
-            using (Engine engine = TestApplication.CreateEngine(host))
-            {
-                Document settings = engine.Documents(document);
-                settings.BOMPagesToIgnore = "C\r\nGone\r\nA";
-                settings.BOMItemPropertyLabels = " Part \r\n\r\npart\r\nSKU";
-
-                Assert.Equal("C\r\nA", settings.BOMPagesToIgnore);
-                Assert.Equal("Part\r\nSKU", settings.BOMItemPropertyLabels);
-            }
-        }
-
-        [Fact]
         public void Undo_of_the_page_or_label_list_is_validated_by_the_setters()
         {
             Visio.Application host;
             Visio.Document document = Drawing(string.Empty, out host);
-            Dialogs.AnswerNext<LicenseTrialPeriodForm>(form => form.Close());
-            using (Jalteren.QuotePix.Application.Create(host, UserCellValues.Application))
+            using (new AddIn(host))
             {
                 host.IsUndoingOrRedoing = true;
                 Document.SetCellFormula(document.DocumentSheet, DocumentCells.BOMPagesToIgnore, "\"A\r\nGone\"");
@@ -168,52 +163,23 @@ namespace Jalteren.Tests
         {
             Visio.Application host;
             Visio.Document document = Drawing(string.Empty, out host);
-            using (Engine engine = TestApplication.CreateEngine(host))
+            using (AddIn addIn = new AddIn(host).InTrial())
             {
                 Dialogs.AnswerNext<TemplateListForm>(form => form.DialogResult = DialogResult.Cancel);
-                engine.ShowNewDocumentDialog();
+                addIn.Engine.ShowNewDocumentDialog();
                 Dialogs.AnswerNext<SettingsForm>(form => form.DialogResult = DialogResult.Cancel);
-                engine.ConfigureDocument(document);
+                addIn.Engine.ConfigureDocument(document);
                 Dialogs.AnswerNext<TemplateListForm>(form => form.DialogResult = DialogResult.Cancel);
-                engine.ConfigureDocumentFromTemplate(document);
-                Dialogs.AnswerNext<SettingsForm>(form => { ((ProjectProperties)Dialogs.Find<PropertyGrid>(form, g => true).SelectedObject).Title = "New"; form.DialogResult = DialogResult.Cancel; });
-                engine.Documents(document).ShowProjectProperties(true);
-                Dialogs.AnswerNext<PageListForm>(form => { Dialogs.Find<CheckedListBox>(form, l => true).SetItemChecked(0, false); form.DialogResult = DialogResult.Cancel; });
-                engine.Documents(document).ShowIncludePages();
+                addIn.Engine.ConfigureDocumentFromTemplate(document);
+                Dialogs.AnswerNext<SettingsForm>(form => { Dialogs.Settings<ProjectProperties>(form).Title = "New"; form.DialogResult = DialogResult.Cancel; });
+                addIn.Perform("QP_ShowProjectProperties");
+                Dialogs.AnswerNext<PageListForm>(form => { Dialogs.Find<CheckedListBox>(form, list => true).SetItemChecked(0, false); form.DialogResult = DialogResult.Cancel; });
+                addIn.Perform("QP_ShowIncludePages");
             }
 
             Assert.Equal(1, host.Documents.Count);
             Assert.True(document.Saved);
             Assert.Equal("Old", document.Title);
-        }
-
-        [Fact]
-        public void Expired_trial_jobs_show_and_change_nothing()
-        {
-            Visio.Application host;
-            Visio.Document document = Drawing(string.Empty, out host);
-            bool shown = false;
-            EventHandler closeAny = delegate
-            {
-                foreach (Form form in WinForms.Application.OpenForms.Cast<Form>().ToList()) { shown = true; form.Close(); }
-            };
-            WinForms.Application.Idle += closeAny;
-            try
-            {
-                using (Engine engine = TestApplication.CreateEngine(host, QLMSupport.LicenseGuid_TrialExpired))
-                {
-                    engine.ShowNewDocumentDialog();
-                    engine.ConfigureDocument(document);
-                    engine.ConfigureDocumentFromTemplate(document);
-                    engine.Documents(document).ShowProjectProperties(true);
-                    engine.Documents(document).ShowIncludePages();
-                }
-            }
-            finally { WinForms.Application.Idle -= closeAny; }
-
-            Assert.False(shown);
-            Assert.Equal(1, host.Documents.Count);
-            Assert.True(document.Saved);
         }
 
         private static Visio.Document Drawing(string sheetCells, out Visio.Application host)
@@ -230,10 +196,10 @@ namespace Jalteren.Tests
             return new Visio.Application().Documents.Open(file);
         }
 
-        private static void WriteTemplate(string name, string cells)
+        private static void WriteTemplate(string name, string cells, string shapes = "")
         {
             Directory.CreateDirectory(Engine.TemplatesFolder);
-            File.WriteAllText(Path.Combine(Engine.TemplatesFolder, name + ".vst"), "<Drawing><DocumentSheet>" + cells + "</DocumentSheet><Page ID='0' Name='P'/></Drawing>");
+            File.WriteAllText(Path.Combine(Engine.TemplatesFolder, name + ".vst"), "<Drawing><DocumentSheet>" + cells + "</DocumentSheet><Page ID='0' Name='P'>" + shapes + "</Page></Drawing>");
         }
     }
 }

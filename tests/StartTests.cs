@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -6,7 +7,6 @@ using Jalteren.Licensing;
 using Jalteren.QuotePix;
 using Microsoft.Office.Core;
 using Xunit;
-using AddInApplication = Jalteren.QuotePix.Application;
 using Visio = Microsoft.Office.Interop.Visio;
 
 namespace Jalteren.Tests
@@ -14,12 +14,14 @@ namespace Jalteren.Tests
     public class StartTests
     {
         [Fact]
-        public void A_ribbon_action_is_queued_as_a_marker_and_performed_when_the_host_is_idle()
+        public void Loading_makes_the_application_whose_ribbon_actions_run_when_the_host_is_idle_and_unloading_disposes_it()
         {
             Visio.Application host = new Visio.Application();
-            using (Start(host))
+            AppRibbon ribbon;
+            using (AddIn addIn = new AddIn(host))
             {
-                AppRibbon ribbon = new AppRibbon();
+                Assert.NotNull(addIn.Application);
+                ribbon = (AppRibbon)addIn.Ribbon;
                 ribbon.OnRibbonLoad(new RibbonUI());
                 bool aboutShown = false;
                 Dialogs.AnswerNext<AboutForm>(form => { aboutShown = true; form.DialogResult = DialogResult.OK; });
@@ -30,6 +32,7 @@ namespace Jalteren.Tests
 
                 Assert.True(aboutShown);
             }
+            Assert.Null(QuotePix.Application.GetInstance);
         }
 
         [Fact]
@@ -38,9 +41,9 @@ namespace Jalteren.Tests
             string file = Path.Combine(TestHost.NewFolder(), "Ours.vsd");
             File.WriteAllText(file, "<Drawing><DocumentSheet><Cell N='User.Application' F='\"quotepix\"'/></DocumentSheet><Page ID='0' Name='Page-1'/></Drawing>");
             Visio.Application host = new Visio.Application();
-            using (Start(host))
+            using (AddIn addIn = new AddIn(host))
             {
-                AppRibbon ribbon = new AppRibbon();
+                AppRibbon ribbon = (AppRibbon)addIn.Ribbon;
                 RibbonUI ui = new RibbonUI();
                 XElement customUI = XElement.Parse(ribbon.GetCustomUI("Microsoft.Visio.Drawing"));
                 typeof(AppRibbon).GetMethod((string)customUI.Attribute("onLoad")).Invoke(ribbon, new object[] { ui });
@@ -68,8 +71,7 @@ namespace Jalteren.Tests
         [Fact]
         public void A_key_that_the_licence_library_refuses_is_reported_and_leaves_the_trial_expired_with_nothing_stored()
         {
-            Visio.Application host = new Visio.Application();
-            using (AddInApplication application = Start(host))
+            using (AddIn addIn = new AddIn(new Visio.Application()))
             {
                 bool refused = false;
                 Dialogs.AnswerNext<LicenseValidateForm>(form =>
@@ -80,22 +82,60 @@ namespace Jalteren.Tests
                     form.DialogResult = DialogResult.Cancel;
                 });
 
-                application.LicenseEntry();
+                addIn.Perform("QP_EnterKey");
 
                 Assert.True(refused);
-                Assert.Equal(QLMSupport.LicenseGuid_TrialExpired, application.LicenseState);
-                Assert.Equal(string.Empty, application.LicenseKey);
+                Assert.Equal(QLMSupport.LicenseGuid_TrialExpired, addIn.Application.LicenseState);
+                Assert.Equal(string.Empty, addIn.Application.LicenseKey);
             }
         }
 
-        /// <summary>Starts the add-in as ThisAddIn does; the expired-trial dialog that it shows at once is answered.</summary>
-        private static AddInApplication Start(Visio.Application host)
+        [Fact]
+        public void While_the_trial_is_expired_every_job_reaches_its_handler_and_changes_nothing_and_a_report_shows_the_reminder()
         {
-            bool trialShown = false;
-            Dialogs.AnswerNext<LicenseTrialPeriodForm>(form => { trialShown = true; form.DialogResult = DialogResult.OK; });
-            AddInApplication application = AddInApplication.Create(host, UserCellValues.Application);
-            Assert.True(trialShown);
-            return application;
+            // (action, the trace line of the handler that the route reaches; the smart-tag toggle's handler writes the status window's)
+            string[,] routes =
+            {
+                { "QP_NewDoc", "Application::OnMarkerActionNewDocument" }, { "QP_ConfigDoc", "Application::OnMarkerActionConfigureDocument" },
+                { "QP_ConfigDocFromTemplate", "Application::OnMarkerActionConfigureDocumentFromTemplate" }, { "QP_ShowOptions", "Application::OnMarkerActionShowOptions" },
+                { "QP_ToggleBOMStatusWindow", "Application::OnMarkerActionToggleBOMStatusWindow" }, { "QP_ToggleSmartTags", "Application::OnMarkerActionToggleBOMStatusWindow" },
+                { "QP_ShowProjectProperties", "Document::ShowProjectProperties" }, { "QP_ShowReportOptions", "Document::ShowReportOptions" },
+                { "QP_ShowIncludePages", "Document::ShowIncludePages" }, { "QP_ShowLinkDataOptions", "Document::ShowLinkDataOptions" },
+                { "QP_ConvertShape", "Document::ConvertShapesToBOMItems" }, { "QP_CreateTOC", "Document::OnCreateTOC" },
+                { "QP_CableGroupEdit", "Document::OnCableGroupEdit" }, { "QP_CopyCableToPage", "Document::OnCopyCableToPage" },
+                { "QP_MoveCableToPage", "Document::OnMoveCableToPage" }, { "Jump", "CableUtilities::OnJumpToMate" },
+            };
+            Visio.Application host;
+            Visio.Document drawing = TestHost.OpenDrawing(HvacJobsTests.Drawing, out host);
+            host.ActiveWindow.Select(drawing.Pages["Supply"].Shapes["Duct.1"], (short)Visio.VisSelectArgs.visSelect);
+            TraceLines trace = new TraceLines();
+            Trace.Listeners.Add(trace);
+            try
+            {
+                using (AddIn addIn = new AddIn(host))
+                {
+                    for (int i = 0; i < routes.GetLength(0); i++)
+                    {
+                        trace.Written.Clear();
+                        Assert.Empty(Dialogs.CloseAll(() => addIn.Perform(routes[i, 0])));
+                        Assert.Contains("QUOTEPIX.DLL - " + routes[i, 1], trace.Written);
+                    }
+
+                    Assert.Equal(new[] { QuotePix.Properties.Resources.info_ApplicationName }, Dialogs.CloseAll(() => addIn.Perform("QP_GenerateReport")));
+                }
+            }
+            finally { Trace.Listeners.Remove(trace); }
+
+            Assert.True(drawing.Saved);
+            Assert.Equal(new[] { 1, 2 }, new int[] { host.Documents.Count, drawing.Pages.Count });
+            Assert.False(File.Exists(Path.Combine(drawing.Path, "Drawing.vsdx.csv")));
+        }
+
+        private sealed class TraceLines : TraceListener
+        {
+            internal readonly List<string> Written = new List<string>();
+            public override void Write(string message) { }
+            public override void WriteLine(string message) { Written.Add(message); }
         }
 
         private sealed class RibbonUI : IRibbonUI

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Jalteren.Tests
@@ -8,6 +10,8 @@ namespace Jalteren.Tests
     /// </summary>
     internal static class Dialogs
     {
+        private static readonly List<EventHandler> s_pending = new List<EventHandler>();
+
         /// <summary>
         /// When a form of type TForm is next open, calls answer with it (which fills it in and sets its DialogResult).
         /// </summary>
@@ -21,14 +25,47 @@ namespace Jalteren.Tests
                     TForm dialog = form as TForm;
                     if (dialog != null && dialog.Visible)
                     {
-                        System.Windows.Forms.Application.Idle -= onIdle;
+                        Stop(onIdle);
                         answer(dialog);
                         return;
                     }
                 }
             };
+            s_pending.Add(onIdle);
             System.Windows.Forms.Application.Idle += onIdle;
         }
+
+        /// <summary>Drops the answers whose dialog never opened, so that none answers a later test's dialog.</summary>
+        internal static void DropPending()
+        {
+            foreach (EventHandler onIdle in s_pending.ToArray()) { Stop(onIdle); }
+        }
+
+        private static void Stop(EventHandler onIdle)
+        {
+            s_pending.Remove(onIdle);
+            System.Windows.Forms.Application.Idle -= onIdle;
+        }
+
+        /// <summary>Runs the action, closing each form that opens meanwhile; returns their captions.</summary>
+        internal static List<string> CloseAll(Action action)
+        {
+            List<string> captions = new List<string>();
+            EventHandler closeAny = delegate
+            {
+                foreach (Form form in new List<Form>(System.Windows.Forms.Application.OpenForms.Cast<Form>()))
+                {
+                    if (form.Visible) { captions.Add(form.Text); form.Close(); }
+                }
+            };
+            System.Windows.Forms.Application.Idle += closeAny;
+            try { action(); }
+            finally { System.Windows.Forms.Application.Idle -= closeAny; }
+            return captions;
+        }
+
+        /// <summary>The settings object that a settings dialog's property grid edits.</summary>
+        internal static T Settings<T>(Form form) { return (T)Find<PropertyGrid>(form, grid => true).SelectedObject; }
 
         /// <summary>Presses the dialog's button with this text.</summary>
         internal static void Press(Form form, string buttonText)

@@ -212,6 +212,7 @@ namespace Jalteren.QuotePix
             if (disposed) { return; }
             disposed = true;
             DisconnectDocumentEvents();
+            CloseStatusWindow();
         }
     }
 }
