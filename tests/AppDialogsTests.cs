@@ -49,7 +49,7 @@ namespace Jalteren.Tests
         }
 
         [Fact]
-        public void Install_copies_the_sample_template_into_Documents_and_uninstall_removes_it_and_the_folder()
+        public void Install_copies_the_sample_template_into_Documents_and_uninstall_removes_it_and_the_folder_unless_it_holds_the_users_own()
         {
             // The test run's HOME is a scratch folder (tests/Tests.csproj), so this is not the user's Documents folder.
             string documents = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -64,6 +64,17 @@ namespace Jalteren.Tests
 
             action.Execute(new AddInPostDeploymentActionArgs(addInPath, AddInInstallationStatus.Uninstall));
             Assert.False(Directory.Exists(templates));
+
+            // A folder already removed by the user, then one whose subfolder holds a file of the user's: both stay as
+            // they are.
+            action.Execute(new AddInPostDeploymentActionArgs(addInPath, AddInInstallationStatus.Uninstall));
+            action.Execute(new AddInPostDeploymentActionArgs(addInPath, AddInInstallationStatus.InitialInstall));
+            string own = Path.Combine(templates, "Mine", "Own.vst");
+            Directory.CreateDirectory(Path.GetDirectoryName(own));
+            File.WriteAllText(own, "<Drawing/>");
+            action.Execute(new AddInPostDeploymentActionArgs(addInPath, AddInInstallationStatus.Uninstall));
+            Assert.True(File.Exists(own));
+            Assert.False(File.Exists(Path.Combine(templates, "QuotePix Basic.vst")));
         }
 
         /// <summary>What the Options handler does after its licence check, with the dialog answered.</summary>

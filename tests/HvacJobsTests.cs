@@ -151,10 +151,10 @@ namespace Jalteren.Tests
         }
 
         [Fact]
-        public void The_ribbon_shows_the_cable_buttons_for_an_HVAC_document_only_and_not_while_expired()
+        public void The_ribbon_shows_the_cable_buttons_for_an_HVAC_document_only_and_not_while_expired_or_with_no_document()
         {
             Visio.Application host;
-            TestHost.OpenDrawing(Drawing, out host);
+            Visio.Document drawing = TestHost.OpenDrawing(Drawing, out host);
             using (AddIn addIn = new AddIn(host))
             {
                 AppRibbon ribbon = (AppRibbon)addIn.Ribbon;
@@ -164,8 +164,13 @@ namespace Jalteren.Tests
                 addIn.Application.LicenseState = QLMSupport.LicenseGuid_TrialActive;
                 foreach (string id in new[] { "btnCopyCableToPage", "btnMoveCableToPage", "btnCableGroupEdit" }) { Assert.True(ribbon.GetVisible(new RibbonControl(id))); }
 
-                QuotePix.Document.SetCellFormula(host.Documents.Add(string.Empty).DocumentSheet, "User.Application", "\"quotepix\"");
+                Visio.Document other = host.Documents.Add(string.Empty);
+                QuotePix.Document.SetCellFormula(other.DocumentSheet, "User.Application", "\"quotepix\"");
                 Assert.False(ribbon.GetVisible(new RibbonControl("btnMoveCableToPage")));
+
+                other.Close();
+                drawing.Close();
+                Assert.False(ribbon.GetVisible(new RibbonControl("btnCableGroupEdit")));
             }
         }
 

@@ -43,10 +43,10 @@ namespace Jalteren.Tests
             return (VisiCommandBarButton)addMenuItem.Invoke(m_builder, new object[] { m_menu, action + " caption", action + " tip", true, enabled, action, enabledState, isOurs, isOursValue });
         }
 
-        private Visio.Document OpenOurDrawing(string userCells)
+        private Visio.Document OpenOurDrawing(string userCells, string shapes = "")
         {
             string file = Path.Combine(TestHost.NewFolder(), "Ours.xml");
-            File.WriteAllText(file, "<Drawing><DocumentSheet><Cell N='User.Application' F='\"quotepix\"'/>" + userCells + "</DocumentSheet><Page ID='0' Name='Page-1'/></Drawing>");
+            File.WriteAllText(file, "<Drawing><DocumentSheet><Cell N='User.Application' F='\"quotepix\"'/>" + userCells + "</DocumentSheet><Page ID='0' Name='Page-1'>" + shapes + "</Page></Drawing>");
             return m_host.Documents.Open(file);
         }
 
@@ -97,6 +97,35 @@ namespace Jalteren.Tests
             m_host.QueueMarkerEvent(string.Empty);
             m_host.DoIdle();
             Assert.False(button.Enabled);
+        }
+
+        [Fact]
+        public void On_idle_a_selection_button_or_submenu_with_the_own_shape_check_is_enabled_only_for_a_shape_of_ours()
+        {
+            VisiCommandBarButton button = AddMenuItem("QP_ConvertShape", true, ButtonEnabled.SelectionActiveLicensed, true, true);
+            CommandBarControl menuItem = m_menu.Controls[1];
+            CommandBarPopup popup;
+            VisiCommandBarPopUp submenu = m_builder.AddParentMenuItem(m_menu, "Shape", "tip", "Shape", false, true, ButtonEnabled.SelectionActiveLicensed, true, true, out popup);
+            button.SetLicensed(true);
+            submenu.SetLicensed(true);
+            Visio.Shapes shapes = OpenOurDrawing(string.Empty, "<Shape ID='1'/><Shape ID='2'><Cell N='User.Application' F='\"quotepix\"'/></Shape>").Pages[1].Shapes;
+            Visio.Shape ours = shapes[2];
+
+            foreach (Visio.Shape shape in new[] { shapes[1], ours })
+            {
+                m_host.ActiveWindow.DeselectAll();
+                m_host.ActiveWindow.Select(shape, (short)Visio.VisSelectArgs.visSelect);
+                m_host.DoIdle();
+                Assert.Equal(shape == ours, menuItem.Enabled);
+                Assert.Equal(shape == ours, popup.Enabled);
+            }
+        }
+
+        [Fact]
+        public void A_toolbar_that_is_always_active_for_the_licensed_stays_enabled_when_its_state_is_updated()
+        {
+            new VisiCommandBar(m_addIn.Application, m_toolbar, ButtonEnabled.AlwaysActiveLicensed).UpdateState(null);
+            Assert.True(m_toolbar.Enabled);
         }
 
         [Fact]

@@ -412,7 +412,8 @@ namespace Jalteren.QuotePix
 		public bool GetVisible(IRibbonControl control)
 		{
 			// This is evaluated before any case runs, so it is computed for every id.
-			bool hvacVisible = Engine.GetInstance.Documents(_visioApplication.ActiveDocument).IsHVACDocument;
+			bool hvacVisible = _visioApplication.ActiveDocument != null &&
+				Engine.GetInstance.Documents(_visioApplication.ActiveDocument).IsHVACDocument;
 
 			switch (control.Id)
 			{

@@ -179,7 +179,6 @@ namespace Jalteren.QuotePix
             // With Topic navigation, F1 or the help button opens this page directly.
             this.helpProvider1.SetHelpKeyword(this, "Product_Support.htm");
             this.helpProvider1.SetShowHelp(this, true);
-            this.HelpButtonClicked += new System.ComponentModel.CancelEventHandler(this.HelpButton_Clicked);
         }
 
         private void GetInstalledComponents()

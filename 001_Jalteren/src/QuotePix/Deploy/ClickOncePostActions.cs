@@ -137,7 +137,7 @@ namespace Jalteren.QuotePix.Deploy
                                             "or an empty string", "dir");
 
             // An UnauthorizedAccessException in one folder abandons only that folder; the caller's
-            // loop goes on with its siblings.
+            // loop goes on with its siblings. A folder that is already gone is left alone.
             try
             {
                 foreach (var d in Directory.EnumerateDirectories(dir))
@@ -145,7 +145,8 @@ namespace Jalteren.QuotePix.Deploy
                     DeleteEmptyDirs(d);
                 }
 
-                if (Directory.GetFiles(dir).Length == 0)
+                // A subfolder that kept its files keeps this folder too.
+                if (Directory.GetFileSystemEntries(dir).Length == 0)
                 {
                     try
                     {
@@ -158,6 +159,7 @@ namespace Jalteren.QuotePix.Deploy
                 }
             }
             catch (UnauthorizedAccessException) { }
+            catch (DirectoryNotFoundException) { }
         }
     }
 }

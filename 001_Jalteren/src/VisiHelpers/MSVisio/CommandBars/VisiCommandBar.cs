@@ -14,8 +14,8 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 		#region Fields
 
 		/// <summary>
-		/// AlwaysActive and Licensed are never recalculated in UpdateState, so the bar keeps
-		/// whatever Enabled value it already has.
+		/// AlwaysActive, AlwaysActiveLicensed, Licensed and Custom are never recalculated in
+		/// UpdateState, so the bar keeps whatever Enabled value it already has.
 		/// </summary>
 		private ButtonEnabled m_enabledState = ButtonEnabled.AlwaysActive;
 
@@ -101,7 +101,9 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 		{
 			// if nothing to test, no reason to recalc
 			if (m_enabledState == ButtonEnabled.AlwaysActive ||
-				m_enabledState == ButtonEnabled.Licensed)
+				m_enabledState == ButtonEnabled.AlwaysActiveLicensed ||
+				m_enabledState == ButtonEnabled.Licensed ||
+				m_enabledState == ButtonEnabled.Custom)
 				return;
 
 			bool state = false;

@@ -139,9 +139,8 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                                     enabled = (VisioShape.IsOurs(VisioSelection.FirstItem(selection), m_application.ApplicationID) == m_isOursStateCheckValue);
                                 }
                                 // When a parent check is configured it alone decides the result,
-                                // replacing the own-shape result from above. A parent value other
-                                // than Page or Document keeps that earlier result, which is false
-                                // when the own-shape check is off.
+                                // replacing the own-shape result from above. Without one, that
+                                // result stands, or the selection alone enables the control.
                                 if (m_isOursStateCheckParent != IsOursParent.None)
                                 {
                                     switch (m_isOursStateCheckParent)
@@ -168,7 +167,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                                             break;
                                     }
                                 }
-                                else
+                                else if (!m_isOursStateScope)
                                 {
                                     enabled = true;
                                 }
@@ -582,7 +581,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                                             break;
                                     }
                                 }
-                                else
+                                else if (!m_isOursStateScope)
                                 {
                                     enabled = true;
                                 }
