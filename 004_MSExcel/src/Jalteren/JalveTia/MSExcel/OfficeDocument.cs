@@ -38,9 +38,11 @@ namespace Jalteren.JalveTia.MSExcel
             string officeTypeName = COMObject.GetProperty(
                 officeDocument, TextHelpers.DecodeBase64Unicode("RgB1AGwAbABOAGEAbQBlAA==")).ToString();
             // The file-based lookup runs first with ignoreMissingDSOFile true, so a missing
-            // component returns false and falls through to the automation path. If no file exists
-            // at that name, that call throws FileNotFoundException rather than falling through.
-            if (OfficeDocument.GetCustomPropertyValue(officeTypeName, propName, out propValue, true) == false)
+            // component returns false and falls through to the automation path. It runs only when
+            // the file exists and the document has no unsaved changes; a document never saved, or
+            // changed since, is read through the automation path.
+            if (!File.Exists(officeTypeName) || !(bool)COMObject.GetProperty(officeDocument, "Saved") ||
+                OfficeDocument.GetCustomPropertyValue(officeTypeName, propName, out propValue, true) == false)
             {
                 object customProps = null;
                 try
@@ -278,18 +280,24 @@ namespace Jalteren.JalveTia.MSExcel
             }
             finally
             {
-                if (ourProp == null)
+                try
                 {
-                    // The file-based add takes two arguments, unlike the five passed on the
-                    // automation path.
-                    ourProp = COMObject.InvokeMethod(customProps, TextHelpers.DecodeBase64Unicode("QQBkAGQA"),
-                        new object[2] { propName, propValue });
+                    if (ourProp == null)
+                    {
+                        // The file-based add takes two arguments, unlike the five passed on the
+                        // automation path.
+                        ourProp = COMObject.InvokeMethod(customProps, TextHelpers.DecodeBase64Unicode("QQBkAGQA"),
+                            new object[2] { propName, propValue });
+                    }
+                    COMObject.SetProperty(ourProp, TextHelpers.DecodeBase64Unicode("VgBhAGwAdQBlAA=="), propValue);
                 }
-                COMObject.SetProperty(ourProp, TextHelpers.DecodeBase64Unicode("VgBhAGwAdQBlAA=="), propValue);
-                // The close call gets true here, unlike the getter's false. It is skipped if
-                // setting the value throws.
-                COMObject.InvokeMethod(dsoFile, TextHelpers.DecodeBase64Unicode("QwBsAG8AcwBlAA=="),
-                    new object[1] { true });
+                finally
+                {
+                    // The close call gets true here, unlike the getter's false. It runs even when
+                    // adding or setting the value throws.
+                    COMObject.InvokeMethod(dsoFile, TextHelpers.DecodeBase64Unicode("QwBsAG8AcwBlAA=="),
+                        new object[1] { true });
+                }
             }
         }
         #endregion
