@@ -170,8 +170,9 @@ namespace Jalteren.VisiHelpers.Windows
 			byte startX = 5;
 			// Rows start under the no-color button when it exists (y 27), else at y 5.
 			int currX = startX, currY = noColor==null ? startX : noColor.Top + noColor.Height;
-			// A single ToolTip serves every panel.
+			// A single ToolTip serves every panel; it goes with the dialog.
 			ToolTip toolTip = new ToolTip();
+			this.Disposed += delegate { toolTip.Dispose(); };
 			//Put them in
 			for(int i = 0; i < selectionCount; i++)
 			{
@@ -317,7 +318,7 @@ namespace Jalteren.VisiHelpers.Windows
 			//Panel to modify
 			Panel panel = (Panel)sender;
 
-			//Create pens and get forecolor
+			//Create pens
 			Pen lightPen, darkPen;
 			//Determine which state to draw
 			if (state == 1)
@@ -327,9 +328,10 @@ namespace Jalteren.VisiHelpers.Windows
 				lightPen = new Pen(SystemColors.ControlLightLight);
 				darkPen = new Pen(SystemColors.ControlDarkDark);
 			}
-			else if (state == 2 || panel.ForeColor == selectedColor)
+			else if (state == 2 || panel.BackColor == selectedColor)
 			{
-				// State 2 (pressed): the colors are swapped for a sunken look.
+				// State 2 (pressed), and the panel of the selected color: the colors are swapped
+				// for a sunken look.
 				lightPen = new Pen(SystemColors.ControlDarkDark);
 				darkPen = new Pen(SystemColors.ControlLightLight);
 			}
@@ -373,8 +375,8 @@ namespace Jalteren.VisiHelpers.Windows
 		/// <param name="e">The arguments provided with the event.</param>
 		private void Palette_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			// Every repaint draws the plain border, so a hover or pressed border lasts only until
-			// the next repaint.
+			// Every repaint draws the plain border (sunken for the selected color), so a hover or
+			// pressed border lasts only until the next repaint.
 			PaintPanelBorder(sender, 0);
 		}
 	}
