@@ -173,8 +173,13 @@ namespace Jalteren.VisiHelpers.MSVisio
 			int nextIndex = -1;
 			bool addObject;
 
-			// The array is grown before the duplicate check, so the returned index always points
-			// to a new slot, whether or not the object is written there.
+			// An object already in the kept array is not added again; its index is returned and the
+			// array is not grown.
+			if (preserveExistingElements && dropArray != null && Array.IndexOf(dropArray, objectToDrop) >= 0)
+				return Array.IndexOf(dropArray, objectToDrop);
+
+			// The array is grown before the empty-slot check, so the returned index always points
+			// to a new slot.
 			nextIndex = ExpandArray(ref dropArray, 1, preserveExistingElements);
 
 			//check if the object exists; add the object only it if
@@ -204,8 +209,7 @@ namespace Jalteren.VisiHelpers.MSVisio
 			{
 				dropArray.SetValue(objectToDrop, nextIndex);
 			}
-			// The returned index is the newly grown slot even when the object was not stored, so
-			// that slot stays null.
+			// The returned index is the newly grown slot, which stays null when the object is null.
 			return nextIndex;
 		}//end func 
 

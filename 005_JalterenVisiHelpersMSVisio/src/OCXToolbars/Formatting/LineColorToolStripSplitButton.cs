@@ -185,37 +185,45 @@ namespace Jalteren.VisiHelpers.MSVisio.OCXToolbars.Formatting
             }
 
             bool results = true;
-            // This flag must be cleared at the end, so a change that throws would leave selection
-            // updates ignored.
+            // This flag must be cleared at the end, or selection updates stay ignored.
             m_isVisioSelectionChangeEventInProcess = true;
 
             //Prepare for change event - Begin Undo Scope, Affect Both Shapes and Window/Document (const format)
             int undoScope = m_visioApplication.BeginUndoScope(Base.Decode("TABpAG4AZQAgAFAAcgBvAHAAZQByAHQAaQBlAHMA"));
 
-            // All edits below fall in one undo scope, so a single undo reverts every shape at
-            // once.
-            MSV.Selection visioSelection = visioWindowForEvents.Selection;
+            try
+            {
+                // All edits below fall in one undo scope, so a single undo reverts every shape at
+                // once.
+                MSV.Selection visioSelection = visioWindowForEvents.Selection;
 
-            //change the line color of the selection
-            bool visioShapeAffected = false;
-            foreach (MSV.Shape visioShape in visioSelection)
-            {
-                results &= Jalteren.VisiHelpers.MSVisio.VisioShape.SetLineColor(visioShape, this.CenterColor, true);
-                visioShapeAffected = true;
+                //change the line color of the selection
+                bool visioShapeAffected = false;
+                foreach (MSV.Shape visioShape in visioSelection)
+                {
+                    results &= Jalteren.VisiHelpers.MSVisio.VisioShape.SetLineColor(visioShape, this.CenterColor, true);
+                    visioShapeAffected = true;
+                }
+                // The second pass covers subselected shapes; a shape found in both passes is set
+                // twice.
+                visioSelection.IterationMode = (short)MSV.VisSelectMode.visSelModeOnlySub;
+                foreach (MSV.Shape visioShape in visioSelection)
+                {
+                    results &= Jalteren.VisiHelpers.MSVisio.VisioShape.SetLineColor(visioShape, this.CenterColor, true);
+                    visioShapeAffected = true;
+                }
+                if (!visioShapeAffected)
+                {
+                    // With nothing selected, the color goes to the gesture format sheet so shapes
+                    // drawn next take it.
+                    results = Jalteren.VisiHelpers.MSVisio.VisioShape.SetLineColor(visioWindowForEvents.Document.GestureFormatSheet, this.CenterColor, false);
+                }
             }
-            // The second pass covers subselected shapes; a shape found in both passes is set
-            // twice.
-            visioSelection.IterationMode = (short)MSV.VisSelectMode.visSelModeOnlySub;
-            foreach (MSV.Shape visioShape in visioSelection)
+            catch (Exception)
             {
-                results &= Jalteren.VisiHelpers.MSVisio.VisioShape.SetLineColor(visioShape, this.CenterColor, true);
-                visioShapeAffected = true;
-            }
-            if (!visioShapeAffected)
-            {
-                // With nothing selected, the color goes to the gesture format sheet so shapes
-                // drawn next take it.
-                results = Jalteren.VisiHelpers.MSVisio.VisioShape.SetLineColor(visioWindowForEvents.Document.GestureFormatSheet, this.CenterColor, false);
+                // A Visio call that throws counts as a refused change, so the scope is still
+                // ended, the error shown and the flag cleared below.
+                results = false;
             }
 
             //Post change cleanup and event -- end undo scope and display error dialog if necessary
