@@ -175,8 +175,10 @@ namespace Jalteren.VisiHelpers.MSVisio
 
 			// An object already in the kept array is not added again; its index is returned and the
 			// array is not grown.
-			if (preserveExistingElements && dropArray != null && Array.IndexOf(dropArray, objectToDrop) >= 0)
-				return Array.IndexOf(dropArray, objectToDrop);
+			if (preserveExistingElements && dropArray != null)
+				nextIndex = Array.IndexOf(dropArray, objectToDrop);
+			if (nextIndex >= 0)
+				return nextIndex;
 
 			// The array is grown before the empty-slot check, so the returned index always points
 			// to a new slot.
