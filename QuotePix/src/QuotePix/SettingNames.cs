@@ -1,4 +1,4 @@
-namespace xICuKhCgwEmJBvIokqx
+namespace Jalteren.QuotePix
 {
     /// <summary>
     /// Names of shape data cells, each with the "User.qp_" prefix, that configure BOM item,
