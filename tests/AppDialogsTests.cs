@@ -17,8 +17,8 @@ namespace Jalteren.Tests
         public void Options_OK_saves_the_two_defaults_in_config_xml_and_Cancel_changes_nothing()
         {
             string file = Path.Combine(TestHost.NewFolder(), "config.xml");
-            UserSettings userSettings = UserSettings.obj;
-            UserSettings.obj = UserSettings.Load(file);
+            UserSettings previous = UserSettings.Current;
+            UserSettings.Current = UserSettings.Load(file);
             try
             {
                 using (AddIn addIn = new AddIn(new Visio.Application()))
@@ -31,7 +31,7 @@ namespace Jalteren.Tests
                 Assert.True(reloaded.DisplayStatusWindowDefault);
                 Assert.False(reloaded.DisplaySmartTagsDefault);
             }
-            finally { UserSettings.obj = userSettings; }
+            finally { UserSettings.Current = previous; }
         }
 
         [Fact]

@@ -25,9 +25,9 @@ namespace Jalteren.Tests
             WriteTemplate("Other", string.Empty);
             WriteTemplate("Chosen", "<Cell N='User.Application' F='\"quotepix\"'/><Cell N='User.qp_BOMItemPropertyLabels' F='\"Part\"'/><Cell N='User.qp_DisplaySmartTags' F='TRUE'/>",
                 "<Shape ID='1'><Cell N='Prop.qp_IsBOMItem' F='TRUE'/><Cell N='Prop.Part.Label' F='\"Part\"'/><Cell N='Prop.Part' F='\"T-1\"'/></Shape>");
-            bool[] defaults = { UserSettings.obj.DisplayStatusWindowDefault, UserSettings.obj.DisplaySmartTagsDefault };
-            UserSettings.obj.DisplayStatusWindowDefault = true;
-            UserSettings.obj.DisplaySmartTagsDefault = false;
+            bool[] defaults = { UserSettings.Current.DisplayStatusWindowDefault, UserSettings.Current.DisplaySmartTagsDefault };
+            UserSettings.Current.DisplayStatusWindowDefault = true;
+            UserSettings.Current.DisplaySmartTagsDefault = false;
             Visio.Application host = new Visio.Application();
             try
             {
@@ -42,8 +42,8 @@ namespace Jalteren.Tests
             }
             finally
             {
-                UserSettings.obj.DisplayStatusWindowDefault = defaults[0];
-                UserSettings.obj.DisplaySmartTagsDefault = defaults[1];
+                UserSettings.Current.DisplayStatusWindowDefault = defaults[0];
+                UserSettings.Current.DisplaySmartTagsDefault = defaults[1];
             }
 
             Visio.Document saved = SavedAndReopened(host.ActiveDocument);

@@ -33,8 +33,8 @@ namespace Jalteren.QuotePix
             if (template == null) { return; }
 
             Document document = Documents(VisioApplication.Documents.Add(template));
-            document.BOMDisplayStatusWindow = UserSettings.obj.DisplayStatusWindowDefault;
-            document.BOMDisplaySmartTags = UserSettings.obj.DisplaySmartTagsDefault;
+            document.BOMDisplayStatusWindow = UserSettings.Current.DisplayStatusWindowDefault;
+            document.BOMDisplaySmartTags = UserSettings.Current.DisplaySmartTagsDefault;
             document.RefreshBOMStatusWindowState();
         }
 

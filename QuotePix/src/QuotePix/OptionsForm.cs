@@ -23,8 +23,8 @@ namespace Jalteren.QuotePix
             MinimizeBox = false;
             MaximizeBox = false;
 
-            m_displayStatusWindow = new CheckBox { Text = "Display the BOM status window", AutoSize = true, Checked = UserSettings.obj.DisplayStatusWindowDefault };
-            m_displaySmartTags = new CheckBox { Text = "Display BOM smart tags", AutoSize = true, Checked = UserSettings.obj.DisplaySmartTagsDefault };
+            m_displayStatusWindow = new CheckBox { Text = "Display the BOM status window", AutoSize = true, Checked = UserSettings.Current.DisplayStatusWindowDefault };
+            m_displaySmartTags = new CheckBox { Text = "Display BOM smart tags", AutoSize = true, Checked = UserSettings.Current.DisplaySmartTagsDefault };
             FlowLayoutPanel options = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, Padding = new Padding(8) };
             options.Controls.Add(m_displayStatusWindow);
             options.Controls.Add(m_displaySmartTags);
@@ -40,9 +40,9 @@ namespace Jalteren.QuotePix
 
             try
             {
-                UserSettings.obj.DisplayStatusWindowDefault = m_displayStatusWindow.Checked;
-                UserSettings.obj.DisplaySmartTagsDefault = m_displaySmartTags.Checked;
-                UserSettings.obj.SaveToFile();
+                UserSettings.Current.DisplayStatusWindowDefault = m_displayStatusWindow.Checked;
+                UserSettings.Current.DisplaySmartTagsDefault = m_displaySmartTags.Checked;
+                UserSettings.Current.SaveToFile();
             }
             catch (Exception ex)
             {

@@ -325,7 +325,7 @@ namespace Jalteren.QuotePix
                 if (VisioCommandBar != null)
                 {
                     if ((BarAdded) ||
-                        (UserSettings.obj.UIVersion != Assembly.GetExecutingAssembly().GetName().Version.ToString()))
+                        (UserSettings.Current.UIVersion != Assembly.GetExecutingAssembly().GetName().Version.ToString()))
                     {
                         // Make sure we have a clean slate to build on.. kill playground..
                         List<CommandBarControl> listOfControls = new List<CommandBarControl>();
@@ -341,8 +341,8 @@ namespace Jalteren.QuotePix
                         }
 
                         // Store the new one built..
-                        UserSettings.obj.UIVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-                        UserSettings.obj.SaveToFile();
+                        UserSettings.Current.UIVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+                        UserSettings.Current.SaveToFile();
 
                         // Add the new document button
                         AddToolbarItem(VisioCommandBar, MsoButtonStyle.msoButtonIcon,

@@ -11,7 +11,7 @@ namespace Jalteren.QuotePix
     /// </summary>
     internal sealed partial class UserSettings
     {
-        internal static UserSettings obj = Load(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "QuotePix"), QuotePixFileNames.ConfigFileName));
+        internal static UserSettings Current = Load(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "QuotePix"), QuotePixFileNames.ConfigFileName));
 
         private readonly string m_fileName;
         private readonly Dictionary<string, string> m_values = new Dictionary<string, string>();
