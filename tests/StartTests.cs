@@ -93,12 +93,12 @@ namespace Jalteren.Tests
         [Fact]
         public void While_the_trial_is_expired_every_job_reaches_its_handler_and_changes_nothing_and_a_report_shows_the_reminder()
         {
-            // (action, the trace line of the handler that the route reaches; the smart-tag toggle's handler writes the status window's)
+            // (action, the trace line of the handler that the route reaches)
             string[,] routes =
             {
                 { "QP_NewDoc", "Application::OnMarkerActionNewDocument" }, { "QP_ConfigDoc", "Application::OnMarkerActionConfigureDocument" },
                 { "QP_ConfigDocFromTemplate", "Application::OnMarkerActionConfigureDocumentFromTemplate" }, { "QP_ShowOptions", "Application::OnMarkerActionShowOptions" },
-                { "QP_ToggleBOMStatusWindow", "Application::OnMarkerActionToggleBOMStatusWindow" }, { "QP_ToggleSmartTags", "Application::OnMarkerActionToggleBOMStatusWindow" },
+                { "QP_ToggleBOMStatusWindow", "Application::OnMarkerActionToggleBOMStatusWindow" }, { "QP_ToggleSmartTags", "Application::OnMarkerActionToggleSmartTags" },
                 { "QP_ShowProjectProperties", "Document::ShowProjectProperties" }, { "QP_ShowReportOptions", "Document::ShowReportOptions" },
                 { "QP_ShowIncludePages", "Document::ShowIncludePages" }, { "QP_ShowLinkDataOptions", "Document::ShowLinkDataOptions" },
                 { "QP_ConvertShape", "Document::ConvertShapesToBOMItems" }, { "QP_CreateTOC", "Document::OnCreateTOC" },

@@ -269,71 +269,71 @@ namespace Jalteren.QuotePix
 
                 case "QP_ShowProjectProperties":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.ShowProjectProperties(true); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.ShowProjectProperties(true); }
                     }
                     break;
 
                 case "QP_GenerateReport":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.GenerateBOM(true); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.GenerateBOM(true); }
                     }
                     break;
 
                 case "QP_ShowReportOptions":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.ShowReportOptions(); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.ShowReportOptions(); }
                     }
                     break;
 
                 case "QP_ShowIncludePages":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.ShowIncludePages(); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.ShowIncludePages(); }
                     }
                     break;
 
                 case "QP_ShowLinkDataOptions":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.ShowLinkDataOptions(); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.ShowLinkDataOptions(); }
                     }
                     break;
 
                 case "QP_ConvertShape":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.ConvertShapesToBOMItems(m_visioApplication.ActiveWindow.Selection); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.ConvertShapesToBOMItems(m_visioApplication.ActiveWindow.Selection); }
                     }
                     break;
 
                 case "QP_CreateTOC":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.OnCreateTOC(m_visioApplication); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.OnCreateTOC(m_visioApplication); }
                     }
                     break;
 
                 case "QP_CableGroupEdit":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.OnCableGroupEdit(); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.OnCableGroupEdit(); }
                     }
                     break;
 
                 case "QP_CopyCableToPage":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.OnCopyCableToPage(); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.OnCopyCableToPage(); }
                     }
                     break;
 
                 case "QP_MoveCableToPage":
                     {
-                        Document visioDocument = m_engine.Documents(m_visioApplication.ActiveDocument);
-                        if (visioDocument != null) { visioDocument.OnMoveCableToPage(); }
+                        Document document = m_engine.Documents(m_visioApplication.ActiveDocument);
+                        if (document != null) { document.OnMoveCableToPage(); }
                     }
                     break;
 
@@ -444,7 +444,7 @@ namespace Jalteren.QuotePix
         }
         private void OnMarkerActionToggleSmartTags(Visio.Document visioDocument)
         {
-            System.Diagnostics.Trace.WriteLine("QUOTEPIX.DLL - Application::OnMarkerActionToggleBOMStatusWindow");
+            System.Diagnostics.Trace.WriteLine("QUOTEPIX.DLL - Application::OnMarkerActionToggleSmartTags");
             if (this.LicenseState == LicenseStateExpired) { return; }
 
             int undoScopeID = m_engine.VisioApplication.BeginUndoScope(Properties.Resources.undo_ToggleBOMSmartTags);
@@ -678,13 +678,13 @@ namespace Jalteren.QuotePix
         {
             try
             {
-                Jalteren.QuotePix.Document visioDocument = null;
-                if (m_engine != null && visioWindow != null) { visioDocument = m_engine.Documents(visioWindow.Document); }
+                Jalteren.QuotePix.Document document = null;
+                if (m_engine != null && visioWindow != null) { document = m_engine.Documents(visioWindow.Document); }
 
                 if (Application_BOMStatusWindowButtonStateChanged != null)
                 {
                     Office.MsoButtonState buttonState = Office.MsoButtonState.msoButtonUp;
-                    if (visioDocument != null && visioDocument.BOMDisplayStatusWindow)
+                    if (document != null && document.BOMDisplayStatusWindow)
                     {
                         buttonState = Office.MsoButtonState.msoButtonDown;
                     }
@@ -694,7 +694,7 @@ namespace Jalteren.QuotePix
                 if (Application_BOMDisplaySmartTagsButtonStateChanged != null)
                 {
                     Office.MsoButtonState buttonState = Office.MsoButtonState.msoButtonUp;
-                    if (visioDocument != null && visioDocument.BOMDisplaySmartTags)
+                    if (document != null && document.BOMDisplaySmartTags)
                     {
                         buttonState = Office.MsoButtonState.msoButtonDown;
                     }
