@@ -225,23 +225,19 @@ namespace Jalteren.QuotePix
                 VisiCommandBarButton vcbbShowReport = AddMenuItem(mainMenuPopup, Properties.Resources.menu_Report_Caption, Properties.Resources.menu_Report_ToolTip, Properties.Resources.button_BOMReport_face, Properties.Resources.button_BOMReport_mask, true, false, "QP_ShowReportOptions", ButtonEnabled.DocumentActiveLicensed, true, true);
                 // Each licensed item subscribes SetLicensed, so its enabled state follows licence
                 // changes raised by the Application singleton.
-                Application lhs = Application.GetInstance;
-                lhs.Application_LicenseStateChanged += vcbbShowReport.SetLicensed;
+                Application.GetInstance.Application_LicenseStateChanged += vcbbShowReport.SetLicensed;
 
                 // Link the data
                 VisiCommandBarButton vclbLinkTheData = AddMenuItem(mainMenuPopup, Properties.Resources.menu_LinkData_Caption, Properties.Resources.menu_LinkData_ToolTip, Properties.Resources.button_LinkData_face, Properties.Resources.button_LinkData_mask, false, false, "QP_ShowLinkDataOptions", ButtonEnabled.DocumentActiveLicensed, true, true);
-                lhs = Application.GetInstance;
-                lhs.Application_LicenseStateChanged += vclbLinkTheData.SetLicensed;
+                Application.GetInstance.Application_LicenseStateChanged += vclbLinkTheData.SetLicensed;
 
                 // Include pages into the project
                 VisiCommandBarButton vclbIncludePagesIntoProject = AddMenuItem(mainMenuPopup, Properties.Resources.menu_IncludePages_Caption, Properties.Resources.menu_IncludePages_ToolTip, null, null, false, false, "QP_ShowIncludePages", ButtonEnabled.DocumentActiveLicensed, true, true);
-                lhs = Application.GetInstance;
-                lhs.Application_LicenseStateChanged += vclbIncludePagesIntoProject.SetLicensed;
+                Application.GetInstance.Application_LicenseStateChanged += vclbIncludePagesIntoProject.SetLicensed;
 
                 // Convert a shape
                 VisiCommandBarButton vcbbConfigureShape = AddMenuItem(mainMenuPopup, Properties.Resources.menu_ConfigureShape_Caption, Properties.Resources.menu_ConfigureShape_ToolTip, Properties.Resources.button_ConfigShape_face, Properties.Resources.button_ConfigShape_mask, true, false, "QP_ConvertShape", ButtonEnabled.SelectionActiveLicensed, true, false, IsOursParent.Document, true);
-                lhs = Application.GetInstance;
-                lhs.Application_LicenseStateChanged += vcbbConfigureShape.SetLicensed;
+                Application.GetInstance.Application_LicenseStateChanged += vcbbConfigureShape.SetLicensed;
 
                 // Smart Tags Toggle Button
                 VisiCommandBarButton vcbbSmartTags = AddMenuItem(mainMenuPopup, Properties.Resources.menu_SmartTags_Caption, Properties.Resources.menu_SmartTags_ToolTip, Properties.Resources.button_SmartTags_face, Properties.Resources.button_SmartTags_mask, false, false, "QP_ToggleSmartTags", ButtonEnabled.DocumentActiveLicensed, true, true);
@@ -259,9 +255,8 @@ namespace Jalteren.QuotePix
                 Application.GetInstance.Application_LicenseStateChanged += vcbbBOMStatus.SetLicensed;
 
                 // Show the project properties
-                VisiCommandBarButton vcbbProjSprops = AddMenuItem(mainMenuPopup, Properties.Resources.menu_ProjectProperties_Caption, Properties.Resources.menu_ProjectProperties_ToolTip, Properties.Resources.button_Properties_face, Properties.Resources.button_Properties_mask, true, false, "QP_ShowProjectProperties", ButtonEnabled.DocumentActiveLicensed, true, true);
-                Application lhs2 = Application.GetInstance;
-                lhs2.Application_LicenseStateChanged += vcbbProjSprops.SetLicensed;
+                VisiCommandBarButton vcbbProjectProperties = AddMenuItem(mainMenuPopup, Properties.Resources.menu_ProjectProperties_Caption, Properties.Resources.menu_ProjectProperties_ToolTip, Properties.Resources.button_Properties_face, Properties.Resources.button_Properties_mask, true, false, "QP_ShowProjectProperties", ButtonEnabled.DocumentActiveLicensed, true, true);
+                Application.GetInstance.Application_LicenseStateChanged += vcbbProjectProperties.SetLicensed;
 
                 // Sets up the document for BOMView
                 VisiCommandBarButton vcbbConfigureView = AddMenuItem(mainMenuPopup, Properties.Resources.menu_ConfigureDocument_Caption, Properties.Resources.menu_ConfigureDocument_ToolTip, Properties.Resources.button_ConfigDoc_face, Properties.Resources.button_ConfigDoc_mask, false, false, "QP_ConfigDoc", ButtonEnabled.DocumentActiveLicensed);
@@ -304,7 +299,7 @@ namespace Jalteren.QuotePix
                 {
                     // The CommandBars indexer throws when no bar has this name. The exception is
                     // swallowed so VisioCommandBar stays null and a new bar is created.
-                    VisioCommandBar = (CommandBar)VisioCommands[Properties.Resources.caption_Toolbar];
+                    VisioCommandBar = VisioCommands[Properties.Resources.caption_Toolbar];
                 }
                 catch
                 {

@@ -2,7 +2,7 @@
 
 using System;
 using Visio = Microsoft.Office.Interop.Visio;
-using VisioCore = Microsoft.Office.Core;
+using Office = Microsoft.Office.Core;
 
 #endregion
 
@@ -19,9 +19,9 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 		/// </summary>
 		private ButtonEnabled m_enabledState = ButtonEnabled.AlwaysActive;
 
-		private string m_caption;
+		private string m_name;
 
-		private bool m_isOursStateScope;
+		private bool m_isOursStateCheck;
 
 		/// <summary>
 		/// The default of true enables the bar only for our documents or shapes. Set it to false to
@@ -42,11 +42,11 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 		}
 
 
-		public VisiCommandBar(IApplication application, VisioCore.CommandBar commandBar, ButtonEnabled enabledState)
+		public VisiCommandBar(IApplication application, Office.CommandBar commandBar, ButtonEnabled enabledState)
 		{
 			// The bar is found again by this name in UpdateState. If the bar is renamed, it is no
 			// longer found and its state stops changing.
-			m_caption = commandBar.Name;
+			m_name = commandBar.Name;
 			m_enabledState = enabledState;
 			m_application = application;
 
@@ -116,7 +116,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 					if ((visioWindow != null) && (visioWindow.Document != null))
 					{
 						// if need to check for correct type
-						if (m_isOursStateScope)
+						if (m_isOursStateCheck)
 							state = VisioDocument.IsOurs(visioWindow.Document, m_application.ApplicationID) == m_isOursStateCheckValue;
 
 						// else simple document based check is enough
@@ -141,7 +141,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 						if (visioSelection.Count > 0)
 						{
 							// if need to check for correct type
-							if (m_isOursStateScope)
+							if (m_isOursStateCheck)
 								state = VisioShape.IsOurs(VisioSelection.FirstItem(visioSelection), m_application.ApplicationID) == m_isOursStateCheckValue;
 
 							// else selection based check is enough
@@ -153,13 +153,13 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 			}
 
 			// change to correct state
-			VisioCore.CommandBars bars = m_application.VisioApplication.CommandBars as VisioCore.CommandBars;
-			VisioCore.CommandBar cmdButton = bars[m_caption] as VisioCore.CommandBar;
+			Office.CommandBars bars = m_application.VisioApplication.CommandBars as Office.CommandBars;
+			Office.CommandBar commandBar = bars[m_name];
 
 			// Enabled is written only when it differs, which avoids a COM write on every idle or
 			// selection event.
-			if ((cmdButton != null) && (cmdButton.Enabled != state))
-				cmdButton.Enabled = state;
+			if ((commandBar != null) && (commandBar.Enabled != state))
+				commandBar.Enabled = state;
 		}
 
 
@@ -230,8 +230,8 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 
 		public bool IsOursStateCheck
 		{
-			get { return m_isOursStateScope; }
-			set { m_isOursStateScope = value; }
+			get { return m_isOursStateCheck; }
+			set { m_isOursStateCheck = value; }
 		}
 
 

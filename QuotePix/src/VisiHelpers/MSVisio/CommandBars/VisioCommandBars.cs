@@ -22,7 +22,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
         private bool                        m_licensed;
         private bool                        m_enabled = true;
         private ButtonEnabled               m_enabledState = ButtonEnabled.AlwaysActive;
-        private bool                        m_isOursStateScope = false;
+        private bool                        m_isOursStateCheck = false;
         private bool                        m_isOursStateCheckValue = true;
         private IsOursParent                m_isOursStateCheckParent = IsOursParent.None;
         private bool                        m_isOursStateParentCheckValue = true;
@@ -85,7 +85,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                 return;
             }
 
-            if (m_enabledState == 0)
+            if (m_enabledState == ButtonEnabled.Custom)
             {
                 return;
             }
@@ -106,7 +106,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                         // DocumentActive and DocumentActiveLicensed are treated the same.
                         if(visioWindow != null && visioWindow.Document != null)
                         {
-                            if (m_isOursStateScope)
+                            if (m_isOursStateCheck)
                             {
                                 if (VisioDocument.IsOurs(visioWindow.Document, m_application.ApplicationID) == m_isOursStateCheckValue)
                                 {
@@ -127,14 +127,14 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                             Visio.Selection selection = visioWindow.Selection;
                             if (selection.Count <= 0)
                             {
-                                selection.IterationMode = selection.IterationMode - 1024;
+                                selection.IterationMode = selection.IterationMode - (int)Visio.VisSelectionIteration.visSelModeSkipSub;
                             }
                             // Count is read again because the iteration mode may have changed
                             // above. Only the first item of the selection is ever checked for
                             // ownership.
                             if (selection.Count > 0)
                             {
-                                if (m_isOursStateScope)
+                                if (m_isOursStateCheck)
                                 {
                                     enabled = (VisioShape.IsOurs(VisioSelection.FirstItem(selection), m_application.ApplicationID) == m_isOursStateCheckValue);
                                 }
@@ -167,7 +167,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                                             break;
                                     }
                                 }
-                                else if (!m_isOursStateScope)
+                                else if (!m_isOursStateCheck)
                                 {
                                     enabled = true;
                                 }
@@ -275,11 +275,11 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
         {
             get
             {
-                return m_isOursStateScope;
+                return m_isOursStateCheck;
             }
             set
             {
-                m_isOursStateScope = value;
+                m_isOursStateCheck = value;
             }
         }
 
@@ -458,7 +458,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
         private string                      m_tag;
         private bool                        m_licensed;
         private ButtonEnabled               m_enabledState = ButtonEnabled.AlwaysActive;
-        private bool                        m_isOursStateScope = false;
+        private bool                        m_isOursStateCheck = false;
         private bool                        m_isOursStateCheckValue = true;
         private IsOursParent                 m_isOursStateCheckParent = IsOursParent.None;
         private bool                        m_isOursStateParentCheckValue = true;
@@ -512,7 +512,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                 return;
             }
 
-            if (m_enabledState == 0)
+            if (m_enabledState == ButtonEnabled.Custom)
             {
                 return;
             }
@@ -527,7 +527,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                     case ButtonEnabled.DocumentActiveLicensed:
                         if(visioWindow != null && visioWindow.Document != null)
                         {
-                            if (m_isOursStateScope)
+                            if (m_isOursStateCheck)
                             {
                                 if (VisioDocument.IsOurs(visioWindow.Document, m_application.ApplicationID) == m_isOursStateCheckValue)
                                 {
@@ -547,11 +547,11 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                             Visio.Selection selection = visioWindow.Selection;
                             if (selection.Count <= 0)
                             {
-                                selection.IterationMode = selection.IterationMode - 1024;
+                                selection.IterationMode = selection.IterationMode - (int)Visio.VisSelectionIteration.visSelModeSkipSub;
                             }
                             if (selection.Count > 0)
                             {
-                                if (m_isOursStateScope)
+                                if (m_isOursStateCheck)
                                 {
                                     enabled = (VisioShape.IsOurs(VisioSelection.FirstItem(selection), m_application.ApplicationID) == m_isOursStateCheckValue);
                                 }
@@ -581,7 +581,7 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
                                             break;
                                     }
                                 }
-                                else if (!m_isOursStateScope)
+                                else if (!m_isOursStateCheck)
                                 {
                                     enabled = true;
                                 }
@@ -658,11 +658,11 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
         {
             get
             {
-                return m_isOursStateScope;
+                return m_isOursStateCheck;
             }
             set
             {
-                m_isOursStateScope = value;
+                m_isOursStateCheck = value;
             }
         }
 
