@@ -3,10 +3,9 @@ internal class TextHelpers
     /// <summary>
     /// Base64 text is decoded as UTF-16 little-endian; malformed input throws FormatException.
     /// </summary>
-    internal static string DecodeBase64Unicode(string f)
+    internal static string DecodeBase64Unicode(string text)
     {
-        byte[] g = System.Convert.FromBase64String(f);
-        string h = System.Text.Encoding.Unicode.GetString(g, 0, g.Length);
-        return h;
+        byte[] bytes = System.Convert.FromBase64String(text);
+        return System.Text.Encoding.Unicode.GetString(bytes, 0, bytes.Length);
     }
 }

@@ -70,9 +70,9 @@ namespace Jalteren.VisiHelpers.Text
             }
 
             string rev = null;
-            char firstLetter = 'A';
+            char nextLetter = 'A';
             int length = largest.Length;
-            bool flag = true;
+            bool candidateAccepted = true;
 
             do
             {
@@ -81,12 +81,12 @@ namespace Jalteren.VisiHelpers.Text
                 {
                     if (largest[pos] < 'Z')
                     {
-                        firstLetter = largest[pos];
-                        firstLetter++;
+                        nextLetter = largest[pos];
+                        nextLetter++;
                         for (int j = 0; j < largest.Length; j++)
                         {
                             if (j == pos)
-                                rev += firstLetter;
+                                rev += nextLetter;
                             else if (j > pos)
                                 rev += "A";
                             else
@@ -103,7 +103,7 @@ namespace Jalteren.VisiHelpers.Text
                     }
                 }
                 
-                flag = true;
+                candidateAccepted = true;
                 
                 // A candidate containing an excluded letter becomes the new base and is
                 // incremented again; with "H" as largest and "I" excluded the result is "J".
@@ -114,11 +114,11 @@ namespace Jalteren.VisiHelpers.Text
                         {
                             largest = string.Copy(rev);
                             rev = null;
-                            flag = false;
+                            candidateAccepted = false;
                             break;
                         }
                     }
-            } while (!flag);
+            } while (!candidateAccepted);
             
             return rev;
         }

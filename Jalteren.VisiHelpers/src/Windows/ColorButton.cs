@@ -196,8 +196,7 @@ namespace Jalteren.VisiHelpers.Windows
 			loc = this.Owner.PointToScreen(loc);
 
 			//Display the click
-			Color baseColor= Color.Empty;
-			using (ColorPaletteDialog palDlg = new ColorPaletteDialog(loc.X, loc.Y, baseColor, isNoColorButtonAvailable, 
+			using (ColorPaletteDialog palDlg = new ColorPaletteDialog(loc.X, loc.Y, Color.Empty, isNoColorButtonAvailable, 
 				noColorButtonText, isBottomButtonAvailable, bottomButtonText))
 			{
 				//If a color was selected, update fire an event (if set) and update the color

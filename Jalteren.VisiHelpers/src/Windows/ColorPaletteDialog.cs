@@ -121,7 +121,7 @@ namespace Jalteren.VisiHelpers.Windows
 				this.Height = this.Height + bottom.Height;
 				// Placed against the height already grown; with both buttons it is 154 - 22 - 10 =
 				// 122.
-				bottom.Location = new Point(5, this.Height - bottom.Height - buttonGap * 2);
+				bottom.Location = new Point(buttonGap, this.Height - bottom.Height - buttonGap * 2);
 				bottom.Text = bottomButtonText;
 				bottom.Click += new EventHandler(OnBottomClicked);
 				bottom.FlatStyle = FlatStyle.Popup;

@@ -52,15 +52,14 @@ namespace Jalteren.VisiHelpers.Windows
 		/// </summary>
 		public int CompareTo(Object obj)
 		{
-			int cmp = ((DataGridPropertyOrderPair)obj).orderValue;
+			int otherOrder = ((DataGridPropertyOrderPair)obj).orderValue;
 
-			if (cmp == orderValue)
+			if (otherOrder == orderValue)
 			{
-				string cmpName = ((DataGridPropertyOrderPair)obj).nameValue;
-				return string.Compare(nameValue, cmpName);
+				return string.Compare(nameValue, ((DataGridPropertyOrderPair)obj).nameValue);
 			}
 			
-			if (cmp > orderValue)
+			if (otherOrder > orderValue)
 				return -1;
 			
 			return 1;

@@ -15,12 +15,12 @@ namespace Common.Text
         /// </summary>
         internal static string InvertCharacters(string text)
         {
-            string str = "";
+            string inverted = "";
             for (int i = 0; i < text.Length; i++)
             {
-                str = str + ((char) (0xff - (byte) text[i]));
+                inverted = inverted + ((char) (0xff - (byte) text[i]));
             }
-            return str;
+            return inverted;
         }
 
         /// <summary>
