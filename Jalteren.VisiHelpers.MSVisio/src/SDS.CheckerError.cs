@@ -213,7 +213,7 @@ namespace Jalteren.VisiHelpers.MSVisio
                     // The text is read from the shape on each call, so it reflects the current
                     // drawing and fails if the shape has been deleted. Line feeds are removed so
                     // the text fits on one line, but carriage returns are kept.
-                    tempShapeText = ((IVCharacters)(this.OffendingShape.Characters)).Text.ToString().Replace("\n", "");
+                    tempShapeText = this.OffendingShape.Characters.Text.Replace("\n", "");
                 }
                 else
                 {

@@ -79,7 +79,7 @@ namespace Jalteren.VisiHelpers.MSVisio.OCXToolbars.Formatting
             //when the checked status of the tool pertains to a character formatting value, 
             //hand this mess off to a separate method
             bool isVisioShapeSelected = (visioSelectedShape != null);
-            bool f = false;
+            bool isItalic = false;
             if (isVisioShapeSelected)
             {
                 //gets as italic when any one character is italic
@@ -89,13 +89,13 @@ namespace Jalteren.VisiHelpers.MSVisio.OCXToolbars.Formatting
                 // unchecked.
                 for (short r = 0; r < rowCount; r++)
                 {
-                    MSV.Cell font = visioSelectedShape.get_CellsSRC((short)MSV.VisSectionIndices.visSectionCharacter, r, (short)MSV.VisCellIndices.visCharacterStyle);
+                    MSV.Cell styleCell = visioSelectedShape.get_CellsSRC((short)MSV.VisSectionIndices.visSectionCharacter, r, (short)MSV.VisCellIndices.visCharacterStyle);
                     // The style cell is a bit mask; only the italic bit is tested, so bold or
                     // underline bits set with it do not matter.
-                    f |= (((short)font.ResultIU & (short)MSV.VisCellVals.visFontItalic) == (short)MSV.VisCellVals.visFontItalic);
+                    isItalic |= (((short)styleCell.ResultIU & (short)MSV.VisCellVals.visFontItalic) == (short)MSV.VisCellVals.visFontItalic);
                 }
             }
-            Checked = f;
+            Checked = isItalic;
         }
 
         protected override void HandleClick()

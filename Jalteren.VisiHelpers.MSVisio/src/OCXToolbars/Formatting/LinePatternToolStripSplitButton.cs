@@ -332,7 +332,7 @@ namespace Jalteren.VisiHelpers.MSVisio.OCXToolbars.Formatting
                 // Every cell write below falls in this one scope, so the whole change undoes as a
                 // single step. EndUndoScope gets the combined success flag, so a failed write does
                 // not leave a committed partial change.
-                int parent = this.m_visioApplication.BeginUndoScope(StringCipher.Decrypt("TABpAG4AZQAgAFAAcgBvAHAAZQByAHQAaQBlAHMA"));
+                int undoScope = this.m_visioApplication.BeginUndoScope(StringCipher.Decrypt("TABpAG4AZQAgAFAAcgBvAHAAZQByAHQAaQBlAHMA"));
                 Visio.Selection selection = this.m_visioWindow.Selection;
 
                 // first go over the selected shapes
@@ -359,7 +359,7 @@ namespace Jalteren.VisiHelpers.MSVisio.OCXToolbars.Formatting
                 if (!foundShapes)
                     success = SetLinePattern(this.m_visioWindow.Document.GestureFormatSheet, button);
 
-                this.m_visioApplication.EndUndoScope(parent, success);
+                this.m_visioApplication.EndUndoScope(undoScope, success);
 
                 #endregion
 

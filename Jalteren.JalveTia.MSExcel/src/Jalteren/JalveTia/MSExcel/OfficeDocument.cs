@@ -35,14 +35,14 @@ namespace Jalteren.JalveTia.MSExcel
             bool foundit = true;
             // The document property read here is converted with ToString() and used as a file
             // name. A null result throws before any lookup happens.
-            string officeTypeName = COMObject.GetProperty(
+            string documentFileName = COMObject.GetProperty(
                 officeDocument, TextHelpers.DecodeBase64Unicode("RgB1AGwAbABOAGEAbQBlAA==")).ToString();
             // The file-based lookup runs first with ignoreMissingDSOFile true, so a missing
             // component returns false and falls through to the automation path. It runs only when
             // the file exists and the document has no unsaved changes; a document never saved, or
             // changed since, is read through the automation path.
-            if (!File.Exists(officeTypeName) || !(bool)COMObject.GetProperty(officeDocument, "Saved") ||
-                OfficeDocument.GetCustomPropertyValue(officeTypeName, propName, out propValue, true) == false)
+            if (!File.Exists(documentFileName) || !(bool)COMObject.GetProperty(officeDocument, "Saved") ||
+                OfficeDocument.GetCustomPropertyValue(documentFileName, propName, out propValue, true) == false)
             {
                 object customProps = null;
                 try
