@@ -158,7 +158,7 @@ namespace Jalteren.Tests
             using (AddIn addIn = new AddIn(host))
             {
                 AppRibbon ribbon = (AppRibbon)addIn.Ribbon;
-                ribbon.OnRibbonLoad(new Ribbon());
+                ribbon.OnRibbonLoad(new RibbonUI());
                 Assert.False(ribbon.GetVisible(new RibbonControl("btnCopyCableToPage")));
 
                 addIn.Application.LicenseState = QLMSupport.LicenseGuid_TrialActive;
@@ -191,7 +191,7 @@ namespace Jalteren.Tests
             return names;
         }
 
-        private sealed class Ribbon : IRibbonUI
+        private sealed class RibbonUI : IRibbonUI
         {
             public void Invalidate() { }
         }

@@ -102,11 +102,11 @@ namespace Jalteren.Tests
         [Fact]
         public void On_idle_a_selection_button_or_submenu_with_the_own_shape_check_is_enabled_only_for_a_shape_of_ours()
         {
-            VisiCommandBarButton button = AddMenuItem("QP_ConvertShape", true, ButtonEnabled.SelectionActiveLicensed, true, true);
+            VisiCommandBarButton wrapper = AddMenuItem("QP_ConvertShape", true, ButtonEnabled.SelectionActiveLicensed, true, true);
             CommandBarControl menuItem = m_menu.Controls[1];
             CommandBarPopup popup;
             VisiCommandBarPopUp submenu = m_builder.AddParentMenuItem(m_menu, "Shape", "tip", "Shape", false, true, ButtonEnabled.SelectionActiveLicensed, true, true, out popup);
-            button.SetLicensed(true);
+            wrapper.SetLicensed(true);
             submenu.SetLicensed(true);
             Visio.Shapes shapes = OpenOurDrawing(string.Empty, "<Shape ID='1'/><Shape ID='2'><Cell N='User.Application' F='\"quotepix\"'/></Shape>").Pages[1].Shapes;
             Visio.Shape ours = shapes[2];

@@ -36,7 +36,7 @@ namespace Jalteren.Tests
         }
 
         [Fact]
-        public void Every_ribbon_control_is_answered_by_its_callbacks_and_only_help_and_preferences_are_enabled_while_expired()
+        public void Every_ribbon_control_is_answered_by_its_callbacks_and_only_preferences_help_online_register_and_about_are_enabled_while_expired()
         {
             string file = Path.Combine(TestHost.NewFolder(), "Ours.vsd");
             File.WriteAllText(file, "<Drawing><DocumentSheet><Cell N='User.Application' F='\"quotepix\"'/></DocumentSheet><Page ID='0' Name='Page-1'/></Drawing>");

@@ -78,8 +78,7 @@ namespace Microsoft.Office.Interop.Visio
             {
                 string context = m_markers.Dequeue();
                 m_eventInfo = context;
-                int sequence = m_markerSequence;
-                if (MarkerEvent != null) { MarkerEvent(this, sequence, context); }
+                if (MarkerEvent != null) { MarkerEvent(this, m_markerSequence, context); }
                 m_eventInfo = string.Empty;
             }
             if (VisioIsIdle != null) { VisioIsIdle(this); }

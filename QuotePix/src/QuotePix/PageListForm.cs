@@ -19,9 +19,9 @@ namespace Jalteren.QuotePix
             MinimizeBox = false;
             MaximizeBox = false;
 
-            List<string> isChecked = new List<string>(checkedNames);
+            List<string> checkedList = new List<string>(checkedNames);
             m_pages = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
-            foreach (string pageName in pageNames) { m_pages.Items.Add(pageName, isChecked.Contains(pageName)); }
+            foreach (string pageName in pageNames) { m_pages.Items.Add(pageName, checkedList.Contains(pageName)); }
 
             Controls.Add(m_pages);
             DialogButtons.Add(this, "OK", "Cancel");
