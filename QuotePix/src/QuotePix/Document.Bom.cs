@@ -9,14 +9,14 @@ using Visio = Microsoft.Office.Interop.Visio;
 
 namespace Jalteren.QuotePix
 {
-    // The BOM jobs: converting shapes, the report, the status window, smart tags and linked data.
+    // The BOM actions: converting shapes, the report, the status window, smart tags and linked data.
     internal sealed partial class Document
     {
         private const string DefaultStatusItemColumnName = "Item";
         private const string DefaultStatusQuantityColumnName = "Quantity";
 
-        // Set by a job that changes many shapes, so the status window does not follow each change; the
-        // QP_ResetIgnoreEventsFlag marker that the job queues clears it (OnMarkerActionResetIgnoreEventsFlag).
+        // Set by an action that changes many shapes, so the status window does not follow each change; the
+        // QP_ResetIgnoreEventsFlag marker that the action queues clears it (OnMarkerActionResetIgnoreEventsFlag).
         private bool m_ignoreEvents;
         private BOMStatusWindow m_statusWindow;
 

@@ -7,7 +7,7 @@ using Visio = Microsoft.Office.Interop.Visio;
 
 namespace Jalteren.QuotePix
 {
-    // The HVAC jobs: table of contents and cables.
+    // The HVAC actions: table of contents and cables.
     internal sealed partial class Document
     {
         private const string TOCPageName = "Table of Contents";

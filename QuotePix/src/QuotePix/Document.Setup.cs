@@ -8,7 +8,7 @@ using Visio = Microsoft.Office.Interop.Visio;
 
 namespace Jalteren.QuotePix
 {
-    // The jobs that set a document up: project properties and the pages included in the BOM.
+    // The actions that set a document up: project properties and the pages included in the BOM.
     internal sealed partial class Document
     {
         /// <summary>

@@ -24,7 +24,7 @@ namespace Jalteren.QuotePix
         }
 
         /// <summary>
-        /// True while the licence is the expired trial: the document's jobs then change and report nothing.
+        /// True while the licence is the expired trial: the document's actions then change and report nothing.
         /// </summary>
         private bool IsExpired { get { return m_engine.IsExpired; } }
 

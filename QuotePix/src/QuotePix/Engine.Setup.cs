@@ -10,7 +10,7 @@ using Visio = Microsoft.Office.Interop.Visio;
 
 namespace Jalteren.QuotePix
 {
-    // The jobs that make or configure a document.
+    // The actions that make or configure a document.
     internal sealed partial class Engine
     {
         /// <summary>

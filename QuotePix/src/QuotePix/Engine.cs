@@ -7,8 +7,8 @@ using Visio = Microsoft.Office.Interop.Visio;
 namespace Jalteren.QuotePix
 {
     /// <summary>
-    /// The application logic: one Document per host document, and the jobs that make or configure documents. It keeps
-    /// the licence state that Application hands it; while that is the expired trial its jobs change and report nothing.
+    /// The application logic: one Document per host document, and the actions that make or configure documents. It keeps
+    /// the licence state that Application hands it; while that is the expired trial its actions change and report nothing.
     /// </summary>
     internal sealed partial class Engine : IDisposable
     {
